@@ -1,0 +1,7 @@
+[UnityEngine.AddComponentMenu("Game/Help Bubble Small")]
+public class HelpBubbleSmall : UnityEngine.MonoBehaviour
+{
+    void Awake()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// An empty behaviour with no fields or methods.
+/// </summary>
+public class LocaLanguageSwitcher : UnityEngine.MonoBehaviour {
+}
