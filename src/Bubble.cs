@@ -135,11 +135,7 @@ public class Bubble : MonoBehaviour
         m_poolObject = GetComponent<PoolObject>();
 	}
 
-    /// <summary>
-    /// Unity never calls a method named Destroy by itself, so this unsubscribe only runs if
-    /// something calls it.
-    /// </summary>
-    private void Destroy()
+    private void OnDestroy()
     {
         BubbleAnimationEvents events = GetComponentInChildren<BubbleAnimationEvents>();
         if (events)

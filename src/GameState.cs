@@ -217,8 +217,7 @@ public class GameState : MonoBehaviour
         m_parallaxBalancing = GameManager.parallaxBalancing;
         m_sfxPlayer = GameManager.sfxPlayer;
         m_playerControl = GameManager.playerControl;
-        // These callbacks are removed in Destroy. Unity never calls that method by this name, so
-        // they stay registered on the player control after this object is gone.
+        // These callbacks are removed in OnDestroy.
         m_playerControl.AddPlayerDyingCallback(OnPlayerDying);
         m_playerControl.AddItemPickUpCallback(OnPickUpItem);
         // game start properties
@@ -256,7 +255,7 @@ public class GameState : MonoBehaviour
         GameManager.adManager.RefreshBanner();
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
         m_playerControl.RemovePlayerDyingCallback(OnPlayerDying);
         m_playerControl.RemoveItemPickUpCallback(OnPickUpItem);
@@ -672,9 +671,9 @@ public class GameState : MonoBehaviour
     private void ChangeScrollSpeed(float deltaSpeed)
     {
         float maxScrollSpeed = m_parallaxBalancing.maxScrollSpeed;
-        // The delta adds to the current speed, not the old target. For example, current 2, gain
-        // 0.5 and max 3 gives a target of 2.5.
-        m_targetScrollSpeed = Mathf.Clamp(m_scrollSpeed + deltaSpeed, 0.0f, maxScrollSpeed);
+        // The delta adds to the target, not the current speed. For example, target 2, gain 0.5 and
+        // max 3 gives a target of 2.5.
+        m_targetScrollSpeed = Mathf.Clamp(m_targetScrollSpeed + deltaSpeed, 0.0f, maxScrollSpeed);
     }
 
     private void LoadMenu()
@@ -809,7 +808,7 @@ public class GameState : MonoBehaviour
         // The chain length is clamped to the last table entry. For example, a 7-chain with 5
         // energies uses index 4. An empty table gives index -1, and the energy step is skipped.
         int index = Mathf.Min(chain - 1, itemEnergies.Length - 1);
-        if (itemEnergies.Length > index)
+        if (index >= 0)
         {
             int energy = itemEnergies[index];
             GameManager.energyManager.IncreaseEnergy(energyType, energy, items.chainCounter);

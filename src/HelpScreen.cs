@@ -116,9 +116,7 @@ public class HelpScreen : UnityEngine.MonoBehaviour
 		{
 			m_timer -= UnityEngine.Time.deltaTime;
 
-			// The check is strictly below zero, so a timer that lands exactly on 0 would stop
-			// counting without deactivating.
-			if (m_timer < 0.0f)
+			if (m_timer <= 0.0f)
 			{
 		        gameObject.SetActive(false);
 				m_thornLayer.SetActive(false);

@@ -76,9 +76,9 @@ public class Item : UnityEngine.MonoBehaviour
         m_poolObject = GetComponent<PoolObject>();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
-        ItemAnimationEvents events = GetComponent<ItemAnimationEvents>();
+        ItemAnimationEvents events = GetComponentInChildren<ItemAnimationEvents>();
 
         if (events)
         {

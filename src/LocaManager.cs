@@ -386,8 +386,8 @@ public class LocaManager : MonoBehaviour
       }
       else if (systemLanguage == SystemLanguage.English)
       {
-        // The first clause can never hold, so only the listed countries select British English.
-        if ((localeLanguage == "en" &&localeLanguage == string.Empty)
+        // English without a country, or with one of the listed countries, selects British English.
+        if ((localeLanguage == "en" && localeCountry == string.Empty)
             || (localeCountry == "AU" || localeCountry == "GB" || localeCountry == "IE" || localeCountry == "NZ" || localeCountry == "ZA"))
         {
           return game.LanguageId.EnglishGB;

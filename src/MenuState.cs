@@ -179,6 +179,12 @@ public class MenuState : MonoBehaviour
 
   private void InitializeLocaManager()
   {
+    // A LocaManager already in the scene is reused; otherwise the prefab is instantiated here.
+    if (FindObjectOfType<LocaManager>() == null)
+    {
+      GameObject go = Instantiate(m_locaManagerPrefab) as GameObject;
+      go.transform.parent = transform;
+    }
   }
 
   private void LoadGameScene()

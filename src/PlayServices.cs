@@ -99,7 +99,7 @@ public class PlayServices : MonoBehaviour
 
 	public void Login(bool silent)
 	{
-		if (isAuthenticated || m_state == PlayServiceState.InProgress)
+		if (isAuthenticated || state == PlayServiceState.InProgress)
 		{
 			return;
 		}
@@ -111,7 +111,11 @@ public class PlayServices : MonoBehaviour
 	{
 		// Created in Awake so the properties work before Start. Callbacks are registered in Start
 		// and removed in OnDestroy.
-		m_impl = new GooglePlayServices();
+		// GooglePlayServices throws off Android, so other platforms run on the dummy.
+		if (Application.platform == RuntimePlatform.Android)
+			m_impl = new GooglePlayServices();
+		else
+			m_impl = new DummyPlayServices();
 	}
 
 	private void Start()

@@ -1,0 +1,50 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// Two-letter language and country codes of the device's locale ("" when it has none), read from
+/// the current culture. m_language and m_country, when set, override them.
+/// </summary>
+[AddComponentMenu("Game/Android Locale Helper")]
+public class AndroidLocaleHelper : MonoBehaviour
+{
+    public string m_language = "";
+    public string m_country = "";
+
+    public string language
+    {
+        get
+        {
+            if (!string.IsNullOrEmpty(m_language))
+                return m_language;
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            // The invariant culture has no language.
+            return string.IsNullOrEmpty(culture.Name) ? "" : culture.TwoLetterISOLanguageName;
+        }
+    }
+
+    public string country
+    {
+        get
+        {
+            if (!string.IsNullOrEmpty(m_country))
+                return m_country;
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            // Only a specific culture (such as en-GB) names a country.
+            if (string.IsNullOrEmpty(culture.Name) || culture.IsNeutralCulture)
+                return "";
+
+            try
+            {
+                return new RegionInfo(culture.Name).TwoLetterISORegionName;
+            }
+            catch (ArgumentException)
+            {
+                return "";
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace game
+{
+    public static class Log
+    {
+        public static void Info(string format, params object[] args)
+        {
+            Debug.Log(Format(format, args));
+        }
+
+        public static void Warning(string format, params object[] args)
+        {
+            Debug.LogWarning(Format(format, args));
+        }
+
+        public static void Error(string format, params object[] args)
+        {
+            Debug.LogError(Format(format, args));
+        }
+
+        /// <summary>
+        /// Without arguments the text is taken as it is, so braces in it need no escaping.
+        /// </summary>
+        internal static string Format(string format, object[] args)
+        {
+            if (args == null || args.Length == 0)
+            {
+                return format;
+            }
+
+            return string.Format(format, args);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+// Each test starts afresh: a new savegame folder, the example's scenes, "Menu" loaded, and a
+// player typing the start's commands.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly string m_folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter m_output = new StringWriter();
+	protected readonly Player m_player;
+
+	protected GameTest()
+	{
+		Host.output = null;
+		Scenes.Setup(m_folder);
+		m_player = new Player(m_output);
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		if (Directory.Exists(m_folder))
+			Directory.Delete(m_folder, true);
+	}
+
+	protected void Start()
+	{
+		Scenes.Start();
+	}
+
+	/// <summary>
+	/// Runs the commands and returns what they printed.
+	/// </summary>
+	protected string Play(params string[] commands)
+	{
+		m_output.GetStringBuilder().Clear();
+		foreach (string command in commands)
+			m_player.Run(command);
+		return m_output.ToString();
+	}
+
+	protected string Show()
+	{
+		return Play("show");
+	}
+
+	protected static T Find<T>(string name) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+	}
+
+	protected static bool Logged(string text)
+	{
+		return Host.log.Any(line => line.Contains(text));
+	}
+
+	protected static void NoExceptions()
+	{
+		Assert.Empty(Host.exceptions);
+	}
+}
