@@ -34,6 +34,40 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// Changes the savegame before the game starts.
+	/// </summary>
+	protected static void Save(Action<game.GameSettings> change)
+	{
+		GameObject go = new GameObject("Savegame");
+		SavegameManager savegame = go.AddComponent<SavegameManager>();
+		savegame.Load();
+		change(savegame.gameSettings);
+		savegame.Save();
+		UnityEngine.Object.Destroy(go);
+	}
+
+	/// <summary>
+	/// From the menu into the game scene, on its given game.
+	/// </summary>
+	protected void EnterGame(int gameCount = 2)
+	{
+		Save(settings => settings.gameCount = gameCount);
+		Start();
+		Play("click PlayButton", "wait 1.5");
+		Assert.Equal("Game", Application.loadedLevelName);
+	}
+
+	/// <summary>
+	/// A tap on the intro: the play animation runs and the player takes off.
+	/// </summary>
+	protected PlayerControl TakeOff()
+	{
+		EnterGame();
+		Play("tap", "wait 2");
+		return GameManager.playerControl;
+	}
+
+	/// <summary>
 	/// Runs the commands and returns what they printed.
 	/// </summary>
 	protected string Play(params string[] commands)
