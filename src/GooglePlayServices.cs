@@ -150,8 +150,8 @@ internal class GooglePlayServices : IPlayServices
     {
         if (!isAuthenticated) return;
 
-        // A new round is only queued when none is pending. Calling again mid-round just sends the
-        // next request early.
+        // A new round is only queued when none is pending. Calling again mid-round leaves the load
+        // in flight to carry on with the queue.
         if (m_waitingScores.Count == 0)
         {
             m_waitingScores.Enqueue(Scores.WeeklySocialHiscore);
@@ -159,7 +159,8 @@ internal class GooglePlayServices : IPlayServices
             m_waitingScores.Enqueue(Scores.AlltimeHiscore);
         }
 
-        ProcessScores();
+        if (m_loading == Scores.None)
+            ProcessScores();
     }
 
     private void ProcessScores()
@@ -221,7 +222,7 @@ internal class GooglePlayServices : IPlayServices
     private void HandleSubmitScoreSucceeded(string leaderboardId, System.Collections.Generic.Dictionary<string, object> extraData)
     {
         // Each successful submit starts a reload. Two submits in UploadScore can lead to two
-        // calls, but the count check in LoadScores keeps a round from being queued twice.
+        // calls, but LoadScores keeps a round from being queued or started twice.
         LoadScores();
     }
 
@@ -241,6 +242,7 @@ internal class GooglePlayServices : IPlayServices
     /// </summary>
     private void HandleLoadScoresFailed(string board, string error)
     {
+        m_loading = Scores.None;
     }
 
     private void HandleLoadScoresSucceeded(System.Collections.Generic.List<GPGScore> scores)

@@ -137,17 +137,20 @@ public class MenuTests : GameTest
 		Assert.Equal("Text", quality.font.name);
 	}
 
-	[Fact]
-	public void EnglishPicksBritishEnglishByTheLocaleCountry()
+	[Theory]
+	[InlineData("en-GB", LanguageId.EnglishGB)]
+	[InlineData("en", LanguageId.EnglishGB)]
+	[InlineData("en-US", LanguageId.EnglishUS)]
+	public void EnglishPicksItsVariantByTheLocaleCountry(string locale, LanguageId expected)
 	{
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		try
 		{
 			Host.SetLanguage(SystemLanguage.English);
-			CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+			CultureInfo.CurrentCulture = new CultureInfo(locale);
 			Start();
 			Play("wait 0.2");
-			Assert.Equal(LanguageId.EnglishGB, Object.FindObjectOfType<LocaManager>().languageId);
+			Assert.Equal(expected, Object.FindObjectOfType<LocaManager>().languageId);
 		}
 		finally
 		{

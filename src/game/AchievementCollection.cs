@@ -44,19 +44,7 @@ namespace game
 
         public void SetCount(AchievementName name, int count)
         {
-            int index = (int)name;
-            if (index < 0 || index >= (int)AchievementName.Count)
-            {
-                return;
-            }
-
-            // A save written before an achievement existed holds fewer counts.
-            if (m_counts.Length < (int)AchievementName.Count)
-            {
-                System.Array.Resize(ref m_counts, (int)AchievementName.Count);
-            }
-
-            m_counts[index] = count;
+            m_counts[(int)name] = count;
 
             // Unlocked whenever the count has reached the number, so a run played while signed out
             // unlocks it with the next one.
@@ -134,8 +122,7 @@ namespace game
 
         private int GetCount(AchievementName name)
         {
-            int index = (int)name;
-            return index < m_counts.Length ? m_counts[index] : 0;
+            return m_counts[(int)name];
         }
 
         private void Increase(AchievementName name)
