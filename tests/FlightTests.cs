@@ -6,11 +6,6 @@ using Xunit;
 
 public class FlightTests : GameTest
 {
-	static bool Active(string name)
-	{
-		return Object.FindObjectsOfType<GameObject>().Any(go => go.name == name);
-	}
-
 	static string State(string objectName)
 	{
 		return Find<Animator>(objectName).GetStateName(0);

@@ -88,6 +88,14 @@ public abstract class GameTest : IDisposable
 		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
 	}
 
+	/// <summary>
+	/// An active object of that name is there.
+	/// </summary>
+	protected static bool Active(string name)
+	{
+		return UnityEngine.Object.FindObjectsOfType<GameObject>().Any(go => go.name == name);
+	}
+
 	protected static bool Logged(string text)
 	{
 		return Host.log.Any(line => line.Contains(text));

@@ -10,11 +10,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	static bool Active(string name)
-	{
-		return Object.FindObjectsOfType<GameObject>().Any(go => go.name == name);
-	}
-
 	[Fact]
 	public void OptionsButtonOpensAndClosesTheBar()
 	{

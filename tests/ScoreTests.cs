@@ -10,11 +10,6 @@ using Xunit;
 
 public class ScoreTests : GameTest
 {
-	static bool Active(string name)
-	{
-		return Object.FindObjectsOfType<GameObject>().Any(go => go.name == name);
-	}
-
 	/// <summary>
 	/// Flying, but held in place so that no tap or fall gets in the way.
 	/// </summary>

@@ -11,11 +11,6 @@ public class ServiceTests : GameTest
 	const string Session = "SESSION_SCORE_LEADERBOARD_ID";
 	const string Total = "TOTAL_SCORE_LEADERBOARD_ID";
 
-	static bool Active(string name)
-	{
-		return Object.FindObjectsOfType<GameObject>().Any(go => go.name == name);
-	}
-
 	/// <summary>
 	/// A signed-in game: auto login from the savegame, a chain of two scored, then out of water.
 	/// </summary>

@@ -17,7 +17,7 @@ namespace UnityEngine
 		Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian
 	}
 
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum KeyCode { None, Return, Escape, Space }
 
 	public static class Application
 	{
@@ -53,11 +53,6 @@ namespace UnityEngine
 			get { return Runtime.s_loadedScene; }
 		}
 
-		public static int loadedLevel
-		{
-			get { return Runtime.s_loadedIndex; }
-		}
-
 		/// <summary>
 		/// Takes effect at the end of the frame.
 		/// </summary>
@@ -87,7 +82,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Input
@@ -174,11 +168,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		internal static System.Random s_random = new System.Random(0);
-
-		public static float value
-		{
-			get { return (float)s_random.NextDouble(); }
-		}
 
 		/// <summary>
 		/// Both ends included.

@@ -177,16 +177,6 @@ namespace UnityEngine
 				parent.m_children.Add(this);
 		}
 
-		public int childCount
-		{
-			get { return m_children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return m_children[index];
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return m_children.ToArray().GetEnumerator();

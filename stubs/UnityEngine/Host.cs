@@ -64,7 +64,6 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.smoothDeltaTime = Time.deltaTime;
 			Time.time += Time.deltaTime;
-			Time.frameCount++;
 
 			Runtime.StartPass();
 
@@ -212,7 +211,6 @@ namespace UnityEngine
 			s_fixedTime = 0f;
 			Time.timeScale = 1f;
 			Time.time = 0f;
-			Time.frameCount = 0;
 			Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = 0f;
 			Input.s_held = Input.s_down = Input.s_up = false;
 			Input.s_keys.Clear();
