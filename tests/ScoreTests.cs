@@ -179,17 +179,22 @@ public class ScoreTests : GameTest
 	}
 
 	[Fact]
-	public void APoolRunsDryAtItsMaximum()
+	public void APoolRunsDryAtItsMaximumAndFreedBubblesAreReused()
 	{
-		GameObjectPool pool = new GameObject("Pool").AddComponent<GameObjectPool>();
-		GameObject prefab = Host.MarkPrefab(new GameObject("Thing"));
-		pool.CreatePool(prefab, "things", pool.transform, 1, 2);
-		Assert.NotNull(pool.GetGameObject("things"));
-		GameObject second = pool.GetGameObject("things");
-		Assert.True(second.activeSelf);
-		Assert.Null(pool.GetGameObject("things"));
-		second.GetComponent<PoolObject>().isAvailableForReuse = true;
-		Assert.Same(second, pool.GetGameObject("things"));
+		Hover();
+		GameManager.bubbleSpawner.enabled = false;
+		MethodInfo spawn = typeof(BubbleSpawner).GetMethod("SpawnBubble", BindingFlags.NonPublic | BindingFlags.Instance);
+		for (int i = 0; i < 60; ++i)
+			spawn.Invoke(GameManager.bubbleSpawner, new object[] { new Vector3(0f, i * 0.1f, 0f) });
+		Assert.True(Logged("No more bubbles in pool!"));
+		Bubble[] bubbles = Object.FindObjectsOfType<Bubble>();
+		Assert.Equal(2 * GameManager.bubbleSpawner.m_maxPoolObjects, bubbles.Length);
+
+		bubbles[0].GetComponent<PoolObject>().isAvailableForReuse = true;
+		Assert.False(bubbles[0].gameObject.activeSelf);
+		for (int i = 0; i < 10; ++i)
+			spawn.Invoke(GameManager.bubbleSpawner, new object[] { new Vector3(1f, 1f, 0f) });
+		Assert.True(bubbles[0].gameObject.activeSelf);
 	}
 
 	[Fact]
