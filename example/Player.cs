@@ -125,15 +125,16 @@ public class Player
 	}
 
 	/// <summary>
-	/// A screen whose animator plays a fade-out or disappear clip is not seen any more.
+	/// A screen whose animator plays a fade-out clip is not seen any more, nor an element that
+	/// plays its own disappear clip.
 	/// </summary>
 	static bool FadedOut(Transform transform)
 	{
-		for (; transform != null; transform = transform.parent)
+		for (Transform t = transform; t != null; t = t.parent)
 		{
-			Animator animator = transform.GetComponent<Animator>();
+			Animator animator = t.GetComponent<Animator>();
 			string state = animator != null && animator.enabled ? animator.GetStateName(0) : null;
-			if (state != null && (state.EndsWith("FadeOut") || state.EndsWith("Disappear")))
+			if (state != null && (state.EndsWith("FadeOut") || (t == transform && state.EndsWith("Disappear"))))
 				return true;
 		}
 		return false;

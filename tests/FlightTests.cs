@@ -107,7 +107,14 @@ public class FlightTests : GameTest
 		int chainBreaks = GameManager.itemManager.chainCounter + 1;
 		Assert.True(chainBreaks >= 2);
 		Assert.Equal((balancing.initialScrollSpeed + chainBreaks * balancing.scrollSpeedGain) * parallax.m_parallaxScale, near.scrollSpeed, 4);
-		Assert.True(GameManager.parallax.m_meta[2].scrollSpeed < near.scrollSpeed);
+		Transform[] swamp = Find<ParallaxLayer>("Swamp").transform.Cast<Transform>().ToArray();
+		Transform[] trees = Find<ParallaxLayer>("Trees").transform.Cast<Transform>().ToArray();
+		float[] before = swamp.Concat(trees).Select(t => t.position.x).ToArray();
+		Play("wait 0.2");
+		// nodes that were not moved to the back have all moved left by the layer's speed
+		float[] moved = swamp.Concat(trees).Select((t, i) => before[i] - t.position.x).ToArray();
+		float swampStep = moved.Take(swamp.Length).Where(d => d > -1f).Min(), treesStep = moved.Skip(swamp.Length).Where(d => d > -1f).Min();
+		Assert.True(treesStep > 0f && swampStep > 1.5f * treesStep);
 	}
 
 	[Fact]

@@ -431,7 +431,7 @@ namespace UnityEngine
 				bool engine = IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
 						continue;
