@@ -4,20 +4,15 @@ using UnityEngine;
 
 /// <summary>
 /// Two-letter language and country codes of the device's locale ("" when it has none), read from
-/// the current culture. m_language and m_country, when set, override them.
+/// the current culture.
 /// </summary>
 [AddComponentMenu("Game/Android Locale Helper")]
 public class AndroidLocaleHelper : MonoBehaviour
 {
-    public string m_language = "";
-    public string m_country = "";
-
     public string language
     {
         get
         {
-            if (!string.IsNullOrEmpty(m_language))
-                return m_language;
 
             CultureInfo culture = CultureInfo.CurrentCulture;
             // The invariant culture has no language.
@@ -29,8 +24,6 @@ public class AndroidLocaleHelper : MonoBehaviour
     {
         get
         {
-            if (!string.IsNullOrEmpty(m_country))
-                return m_country;
 
             CultureInfo culture = CultureInfo.CurrentCulture;
             // Only a specific culture (such as en-GB) names a country.
