@@ -280,7 +280,7 @@ public static class GameScene
 		GameObject pause = Panel("PauseScreen", "FadeIn");
 		Kit.Clip(pause.GetComponent<Animator>(), "FadeOut", 0.5f, null, 0, "OnFadeOutEnd");
 		PauseScreen pauseScreen = pause.AddComponent<PauseScreen>();
-		pauseScreen.m_backgroundFog = Fog("PauseFog", canvas);
+		pauseScreen.m_backgroundFog = Kit.Fog("PauseFog", canvas);
 		Kit.Btn("ResumeButton", pause.transform, 0f, 0f, "Resume", state.OnResumeButtonClicked);
 		state.m_pauseScreen = pauseScreen;
 
@@ -290,7 +290,7 @@ public static class GameScene
 		Host.SetDefaultClip(resultAnimator, "FadeIn");
 		Kit.Clip(resultAnimator, "FadeIn", 0.5f, null, 0, "OnFadeInAnimationEnd");
 		ResultScreen resultScreen = result.AddComponent<ResultScreen>();
-		resultScreen.m_backgroundFog = Fog("ResultFog", canvas);
+		resultScreen.m_backgroundFog = Kit.Fog("ResultFog", canvas);
 		resultScreen.m_backgroundFogDelay = 0.5f;
 		resultScreen.m_hiscoreGraphic = Kit.Picture("HiscoreGraphic", result.transform, 0f, 150f, 400f, 300f);
 		resultScreen.m_oldHiscoreBg = Kit.SpriteOf("OldHiscoreBg", 400f, 300f);
@@ -361,13 +361,6 @@ public static class GameScene
 		GameObject go = Kit.Label(name, parent, 0f, y, "0").gameObject;
 		Anim(go, null, "Collect");
 		return go.AddComponent<ScoreUI>();
-	}
-
-	static BackgroundFog Fog(string name, Transform canvas)
-	{
-		BackgroundFog fog = Kit.Fog(name, canvas);
-		fog.transform.localPosition = new Vector3(640f, 400f, 0f);
-		return fog;
 	}
 
 	static GameObject BubblePrefab(EnergyType type)

@@ -231,7 +231,7 @@ public static class Kit
 	/// </summary>
 	public static BackgroundFog Fog(string name, Transform parent)
 	{
-		Image image = Picture(name, parent, 0f, 0f, 1280f, 800f, false);
+		Image image = Picture(name, parent, 640f, 400f, 1280f, 800f, false);
 		Animator animator = Anim(image.gameObject);
 		Clip(animator, "FadeIn", 0.5f);
 		Clip(animator, "FadeOut", 0.5f);

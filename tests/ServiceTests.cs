@@ -44,7 +44,7 @@ public class ServiceTests : GameTest
 		Play("click GooglePlayButton");
 		Assert.True(Active("HourGlass"));
 		Assert.False(Find<Button>("GooglePlayButton").interactable);
-		GameManager_PlayServices().Login(true);
+		ScenePlayServices().Login(true);
 		Play("wait 0.2");
 		Assert.Equal(1, signIns);
 		Assert.False(Active("GooglePlayButton"));
@@ -54,10 +54,10 @@ public class ServiceTests : GameTest
 		Scenes.Setup(m_folder);
 		Start();
 		Play("wait 0.2");
-		Assert.True(GameManager_PlayServices().isAuthenticated);
+		Assert.True(ScenePlayServices().isAuthenticated);
 	}
 
-	static PlayServices GameManager_PlayServices()
+	static PlayServices ScenePlayServices()
 	{
 		return Object.FindObjectOfType<PlayServices>();
 	}
@@ -149,8 +149,8 @@ public class ServiceTests : GameTest
 		Host.SetPlatform(RuntimePlatform.LinuxPlayer);
 		Start();
 		Play("click GooglePlayButton", "wait 0.1");
-		Assert.True(GameManager_PlayServices().isAuthenticated);
-		Assert.Equal(-1, GameManager_PlayServices().hiscore);
+		Assert.True(ScenePlayServices().isAuthenticated);
+		Assert.Equal(-1, ScenePlayServices().hiscore);
 		NoExceptions();
 	}
 
