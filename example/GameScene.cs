@@ -123,7 +123,7 @@ public static class GameScene
 
 		// zones at the view's edges and the carnivore plants under the thorns
 		Kit.Box(Kit.Obj("TopZone", null, 0f, 5.25f), 40f, 0.5f).gameObject.AddComponent<TopZone>();
-		Kit.Box(Kit.Obj("BottomZone", null, 0f, -5.25f), 40f, 0.5f).gameObject.AddComponent<BottomZone>();
+		Kit.Box(Kit.Obj("BottomZone", null, 0f, -6.5f), 40f, 0.5f).gameObject.AddComponent<BottomZone>();
 		Kit.Box(Kit.Obj("Collector"), 1f, 10f).gameObject.AddComponent<Collector>();
 		foreach (float x in new[] { 2f, 8f, 14f })
 		{

@@ -31,6 +31,7 @@ public class Player
 			case "click": Click(words.Length > 1 ? words[1] : ""); break;
 			case "drag": Drag(new Vector2(Number(words, 1, 0f), Number(words, 2, 0f)), new Vector2(Number(words, 3, 0f), Number(words, 4, 0f)), Number(words, 5, 0.5f)); break;
 			case "show": Show(); break;
+			case "score": Score(words.Length > 1 ? words[1] : "", (long)Number(words, 2, 0f)); break;
 			default: m_output.WriteLine("unknown command: " + words[0]); break;
 		}
 	}
@@ -93,6 +94,16 @@ public class Player
 		}
 		Host.SetPointer(to, false);
 		Host.Step(Frame);
+	}
+
+	/// <summary>
+	/// The service's part: a game of that score by that player, on another device, reaches both
+	/// boards, the best score and the total.
+	/// </summary>
+	static void Score(string playerId, long score)
+	{
+		PlayGameServices.submitScoreAs(playerId, "SESSION_SCORE_LEADERBOARD_ID", score);
+		PlayGameServices.submitScoreAs(playerId, "TOTAL_SCORE_LEADERBOARD_ID", score);
 	}
 
 	void Show()

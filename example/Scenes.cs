@@ -4,15 +4,15 @@ using UnityEngine;
 public static class Scenes
 {
 	/// <summary>
-	/// Starts afresh with the savegame in the given folder; the game runs as on Android.
+	/// Starts afresh with the savegame in the given folder, on the given platform.
 	/// </summary>
-	public static void Setup(string savegameFolder, int seed = 1)
+	public static void Setup(string savegameFolder, int seed = 1, RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		Host.Reset();
 		PlayGameServices.Reset();
 		AdManager.Reset();
 		Host.SetScreen(1280, 800);
-		Host.SetPlatform(RuntimePlatform.Android);
+		Host.SetPlatform(platform);
 		Host.SetDataPath(savegameFolder);
 		Host.SetQualityNames("Low", "High");
 		Host.SetSeed(seed);

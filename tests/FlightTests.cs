@@ -145,8 +145,11 @@ public class FlightTests : GameTest
 	public void FallingIntoTheSwampIsEatenSplashesAndDies()
 	{
 		PlayerControl player = TakeOff();
-		Play("wait 3");
-		Assert.True(player.isDyingOrDead);
+		player.transform.position = new Vector3(player.position.x, -5.9f, 0f);
+		Play("wait 0.1");
+		Assert.Equal("Eat", State("Player"));
+		Play("wait 0.6");
+		Assert.Equal("Splash", State("Player"));
 		Assert.Contains(Host.sounds, s => s.clip == "WaterSplash");
 		AssertGameOver(player, CauseOfDeath.TouchedSwamps);
 	}

@@ -264,11 +264,12 @@ public class ScoreTests : GameTest
 	public void RetryReloadsTheGameAndMenuGoesBackWithoutTheMusic()
 	{
 		Hover();
+		Maestro maestro = Object.FindObjectOfType<Maestro>();
 		GameManager.energyManager.waterEnergy.current = 0f;
 		Play("wait 4", "click RetryButton", "wait 1");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.True(GameManager.playerControl.position.x < -5f);
-		Maestro maestro = Object.FindObjectOfType<Maestro>();
+		Assert.Same(maestro, Object.FindObjectOfType<Maestro>());
 
 		Play("tap", "wait 2");
 		GameManager.energyManager.waterEnergy.current = 0f;

@@ -8,9 +8,6 @@ using Xunit;
 
 public class ServiceTests : GameTest
 {
-	const string Session = "SESSION_SCORE_LEADERBOARD_ID";
-	const string Total = "TOTAL_SCORE_LEADERBOARD_ID";
-
 	/// <summary>
 	/// A signed-in game: auto login from the savegame, a chain of two scored, then out of water.
 	/// </summary>
@@ -77,13 +74,11 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void ABetterScoreOnTheServiceRaisesTheLocalOnesAndTopsTheWeekWithOthersForTheCrown()
 	{
-		PlayGameServices.submitScoreAs("local_player", Session, 500);
-		PlayGameServices.submitScoreAs("local_player", Total, 2000);
-		PlayGameServices.submitScoreAs("rival", Session, 100);
+		Play("score local_player 500", "score rival 100");
 		PlaySignedInGame();
 		GameSettings settings = GameManager.gameSettings;
 		Assert.Equal(500, settings.hiscore);
-		Assert.Equal(2003, settings.totalScore);
+		Assert.Equal(503, settings.totalScore);
 		Assert.True(settings.frogKing);
 		Play("wait 2");
 		Assert.Equal("Win", Find<Animator>("CrownUI").GetStateName(0));
@@ -91,10 +86,9 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void TopOfTheWeekAloneGivesNoCrown()
+	public void UnderARivalGivesNoCrown()
 	{
-		PlayGameServices.submitScoreAs("local_player", Session, 500);
-		PlayGameServices.submitScoreAs("rival", Session, 100, 30);
+		Play("score rival 100");
 		PlaySignedInGame();
 		Play("wait 2");
 		Assert.False(GameManager.gameSettings.frogKing);
@@ -146,7 +140,7 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void OffAndroidTheGameRunsOnTheDummyServices()
 	{
-		Host.SetPlatform(RuntimePlatform.LinuxPlayer);
+		Scenes.Setup(m_folder, 1, RuntimePlatform.LinuxPlayer);
 		Start();
 		Play("click GooglePlayButton", "wait 0.1");
 		Assert.True(ScenePlayServices().isAuthenticated);

@@ -31,6 +31,24 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void TheStartSavesTheTitlesSettingsWhenItQuits()
+	{
+		string directory = Directory.GetCurrentDirectory();
+		Directory.CreateDirectory(m_folder);
+		Directory.SetCurrentDirectory(m_folder);
+		try
+		{
+			System.Console.SetIn(new StringReader("click OptionsButton\nclick MusicButton\nkey Escape\n"));
+			Program.Main(new string[0]);
+			Assert.Contains("<musicVolume>Half</musicVolume>", File.ReadAllText(Path.Combine(m_folder, "savegame", "savegame.xml")));
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(directory);
+		}
+	}
+
+	[Fact]
 	public void TitleShowsWithTheSavedQualityAndVolumes()
 	{
 		SavegameManager saved = new GameObject("Savegame").AddComponent<SavegameManager>();
@@ -56,11 +74,14 @@ public class StartTests : GameTest
 	{
 		Start();
 		Assert.True(File.Exists(savegameFile));
+		Maestro menuMusic = Object.FindObjectOfType<Maestro>();
 		Play("wait 0.5", "click PlayButton");
 		Assert.Equal("Menu", Application.loadedLevelName);
 
 		Play("wait 1");
 		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.False(menuMusic);
+		Assert.True(Object.FindObjectOfType<Maestro>().GetComponent<AudioSource>().isPlaying);
 		Play("wait 0.5");
 		Assert.NotNull(Object.FindObjectOfType<HelpScreen>());
 		Assert.Contains("HelpThorns", Show());

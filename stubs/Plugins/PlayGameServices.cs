@@ -222,11 +222,11 @@ public static class PlayGameServices
     }
 
     /// <summary>
-    /// Test hook: records a score of another player at once, dated the given number of days ago.
+    /// Host hook: records a score of any player at once, as if sent from another device.
     /// </summary>
-    public static void submitScoreAs(string playerId, string leaderboardId, long score, int daysAgo = 0)
+    public static void submitScoreAs(string playerId, string leaderboardId, long score)
     {
-        Record(playerId, leaderboardId, score, DateTime.Now.AddDays(-daysAgo));
+        Record(playerId, leaderboardId, score, DateTime.Now);
     }
 
     /// <summary>

@@ -314,11 +314,6 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in s_objects.ToArray())
 			{
-				if (go.m_keep && !go.m_isPrefab && go.m_transform.m_parent != null && !go.m_transform.m_parent.m_gameObject.m_keep)
-					go.m_transform.parent = null;
-			}
-			foreach (GameObject go in s_objects.ToArray())
-			{
 				if (!go.m_destroyed && !go.m_keep && !go.m_isPrefab && go.m_transform.m_parent == null)
 					DestroyTree(go);
 			}
