@@ -121,15 +121,17 @@ public class MenuTests : GameTest
 		Assert.True(Host.quitRequested);
 	}
 
-	[Fact]
-	public void TextsFollowTheSystemLanguageWithTheMappedFont()
+	[Theory]
+	[InlineData(SystemLanguage.German, "Qualität: niedrig", "Text")]
+	[InlineData(SystemLanguage.Russian, "Качество: низкое", "Cyrillic")]
+	public void TextsFollowTheSystemLanguageWithTheMappedFont(SystemLanguage language, string text, string font)
 	{
-		Host.SetLanguage(SystemLanguage.German);
+		Host.SetLanguage(language);
 		Start();
 		Play("wait 1", "click OptionsButton", "wait 0.5", "click QualityButton");
 		Text quality = Find<Text>("QualityText");
-		Assert.Equal("Qualität: niedrig", quality.text);
-		Assert.Equal("Text", quality.font.name);
+		Assert.Equal(text, quality.text);
+		Assert.Equal(font, quality.font.name);
 	}
 
 	[Theory]
@@ -156,14 +158,17 @@ public class MenuTests : GameTest
 	[Fact]
 	public void MissingLanguageUnknownIdAndEmptyCellFallBack()
 	{
-		Host.SetLanguage(SystemLanguage.French);
+		Host.SetLanguage(SystemLanguage.German);
 		Start();
 		Play("wait 0.2");
 		LocaManager loca = Object.FindObjectOfType<LocaManager>();
+		TextAsset texts = loca.m_textData;
+		loca.m_textData = new TextAsset("Texts", "TextId;French\nHint01;a\nHint02;b");
+		loca.Load();
 		Assert.False(loca.loaded);
 		Assert.True(Logged("Failed to load text data!"));
 
-		Host.SetLanguage(SystemLanguage.German);
+		loca.m_textData = texts;
 		loca.Load();
 		Assert.Equal("<Missing Text>", loca.GetText(TextId.Reserved_Hint_16));
 		Assert.Equal("<Missing Text>", loca.GetText((TextId)999));

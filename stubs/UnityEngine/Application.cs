@@ -29,7 +29,8 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		/// <summary>
-		/// The machine's culture decides, unless the host set a language.
+		/// The machine's culture decides, unless the host set a language. Every Chinese culture reports
+		/// ChineseSimplified, as a device does; its locale's country tells the variant.
 		/// </summary>
 		public static SystemLanguage systemLanguage
 		{
@@ -39,7 +40,7 @@ namespace UnityEngine
 					return s_language.Value;
 				CultureInfo culture = CultureInfo.CurrentUICulture;
 				if (culture.Name.StartsWith("zh"))
-					return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+					return SystemLanguage.ChineseSimplified;
 				SystemLanguage language;
 				string code = culture.TwoLetterISOLanguageName;
 				if (code == "iv")
