@@ -34,10 +34,6 @@ public static class GPGManager
     public static event Action<string, string> incrementAchievementFailedEvent;
     public static event Action<string, string> revealAchievementFailedEvent;
 
-    /// <summary>
-    /// Leaderboard id and extra data: "score" (the submitted value) and "newBest" (whether it
-    /// raised the player's best on that board).
-    /// </summary>
     public static event Action<string, Dictionary<string, object>> submitScoreSucceededEvent;
     public static event Action<string, string> submitScoreFailedEvent;
     public static event Action<string, string> loadScoresFailedEvent;

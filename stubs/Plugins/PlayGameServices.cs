@@ -73,13 +73,8 @@ public static class PlayGameServices
                 return;
             }
 
-            bool newBest = score > Best(LocalPlayerId, leaderboardId);
-            Record(LocalPlayerId, leaderboardId, score, DateTime.Now);
-
-            var extraData = new Dictionary<string, object>();
-            extraData["score"] = score;
-            extraData["newBest"] = newBest;
-            GPGManager.OnSubmitScoreSucceeded(leaderboardId, extraData);
+            Record(LocalPlayerId, leaderboardId, score);
+            GPGManager.OnSubmitScoreSucceeded(leaderboardId, new Dictionary<string, object>());
         });
     }
 
@@ -226,7 +221,7 @@ public static class PlayGameServices
     /// </summary>
     public static void submitScoreAs(string playerId, string leaderboardId, long score)
     {
-        Record(playerId, leaderboardId, score, DateTime.Now);
+        Record(playerId, leaderboardId, score);
     }
 
     /// <summary>
@@ -251,23 +246,9 @@ public static class PlayGameServices
         GPGManager.RemoveAllHandlers();
     }
 
-    private static void Record(string playerId, string leaderboardId, long value, DateTime date)
+    private static void Record(string playerId, string leaderboardId, long value)
     {
-        s_submissions.Add(new Submission { playerId = playerId, leaderboardId = leaderboardId, value = value, date = date });
-    }
-
-    private static long Best(string playerId, string leaderboardId)
-    {
-        long best = long.MinValue;
-        foreach (Submission submission in s_submissions)
-        {
-            if (submission.playerId == playerId && submission.leaderboardId == leaderboardId)
-            {
-                best = Math.Max(best, submission.value);
-            }
-        }
-
-        return best;
+        s_submissions.Add(new Submission { playerId = playerId, leaderboardId = leaderboardId, value = value, date = DateTime.Now });
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum PlayMode { StopSameLayer, StopAll }
+	public enum PlayMode { StopAll }
 
 	/// <summary>
 	/// What the engine's animator controller assets give: a clip's name, length in seconds, the clip
@@ -78,11 +78,6 @@ namespace UnityEngine
 		public void Play(int stateNameHash)
 		{
 			Play(stateNameHash, -1, float.NegativeInfinity);
-		}
-
-		public void Play(int stateNameHash, int layer)
-		{
-			Play(stateNameHash, layer, float.NegativeInfinity);
 		}
 
 		/// <summary>
@@ -168,15 +163,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The legacy animation component: plays by name and records it.
+	/// The legacy animation component: a clip starts by name; the stand-in animates nothing.
 	/// </summary>
 	public class Animation : Behaviour
 	{
-		public string lastPlayed { get; private set; }
-
 		public bool Play(string animation)
 		{
-			lastPlayed = animation;
 			return true;
 		}
 

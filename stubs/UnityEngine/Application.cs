@@ -5,9 +5,9 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, Android, LinuxPlayer }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable }
 
 	public enum SystemLanguage
 	{
@@ -82,12 +82,11 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static float time { get; internal set; }
 	}
 
 	public static class Input
 	{
-		internal static bool s_held, s_down, s_up;
+		internal static bool s_held, s_down;
 		internal static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; internal set; }
@@ -100,11 +99,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button)
 		{
 			return button == 0 && s_held;
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return button == 0 && s_up;
 		}
 
 		public static bool GetKeyDown(KeyCode key)

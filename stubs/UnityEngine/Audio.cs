@@ -34,7 +34,7 @@ namespace UnityEngine
 			m_time = 0f;
 			m_playing = true;
 			m_paused = false;
-			Host.sounds.Add(new Host.Sound(clip.name, volume, gameObject.name));
+			Host.sounds.Add(new Host.Sound(clip.name, volume));
 		}
 
 		public void Stop()

@@ -78,11 +78,6 @@ namespace UnityEngine
 			m_gameObject.SendMessage(methodName);
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			m_gameObject.SendMessage(methodName, value);
-		}
-
 		internal virtual bool isEnabledFlag
 		{
 			get { return true; }

@@ -14,13 +14,11 @@ namespace UnityEngine
 		{
 			public string clip;
 			public float volume;
-			public string source;
 
-			public Sound(string clip, float volume, string source)
+			public Sound(string clip, float volume)
 			{
 				this.clip = clip;
 				this.volume = volume;
-				this.source = source;
 			}
 		}
 
@@ -63,7 +61,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.smoothDeltaTime = Time.deltaTime;
-			Time.time += Time.deltaTime;
 
 			Runtime.StartPass();
 
@@ -94,7 +91,6 @@ namespace UnityEngine
 			}
 
 			Input.s_down = false;
-			Input.s_up = false;
 			Input.s_keys.Clear();
 		}
 
@@ -109,15 +105,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The pointer at a screen pixel, held or not; pressing or releasing shows for one frame.
+		/// The pointer at a screen pixel, held or not; a press shows for one frame.
 		/// </summary>
 		public static void SetPointer(Vector2 screenPosition, bool held)
 		{
 			Input.mousePosition = screenPosition;
 			if (held && !Input.s_held)
 				Input.s_down = true;
-			if (!held && Input.s_held)
-				Input.s_up = true;
 			Input.s_held = held;
 		}
 
@@ -210,9 +204,8 @@ namespace UnityEngine
 			quitRequested = false;
 			s_fixedTime = 0f;
 			Time.timeScale = 1f;
-			Time.time = 0f;
 			Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = 0f;
-			Input.s_held = Input.s_down = Input.s_up = false;
+			Input.s_held = Input.s_down = false;
 			Input.s_keys.Clear();
 			Input.mousePosition = Vector3.zero;
 			QualitySettings.s_level = 0;

@@ -48,7 +48,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 
 		public override Bounds bounds
 		{
