@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using UnityEngine;
 
@@ -13,7 +12,6 @@ public class AndroidLocaleHelper : MonoBehaviour
     {
         get
         {
-
             CultureInfo culture = CultureInfo.CurrentCulture;
             // The invariant culture has no language.
             return string.IsNullOrEmpty(culture.Name) ? "" : culture.TwoLetterISOLanguageName;
@@ -24,20 +22,14 @@ public class AndroidLocaleHelper : MonoBehaviour
     {
         get
         {
-
             CultureInfo culture = CultureInfo.CurrentCulture;
             // Only a specific culture (such as en-GB) names a country.
             if (string.IsNullOrEmpty(culture.Name) || culture.IsNeutralCulture)
+            {
                 return "";
+            }
 
-            try
-            {
-                return new RegionInfo(culture.Name).TwoLetterISORegionName;
-            }
-            catch (ArgumentException)
-            {
-                return "";
-            }
+            return new RegionInfo(culture.Name).TwoLetterISORegionName;
         }
     }
 }

@@ -40,7 +40,9 @@ public class BackgroundFog : MonoBehaviour
     {
         // Hidden already or fading out: nothing to do.
         if (!gameObject.activeSelf || m_fadingOut)
+        {
             return;
+        }
 
         m_fadingIn = false;
         m_fadingOut = true;
@@ -48,7 +50,9 @@ public class BackgroundFog : MonoBehaviour
         Play(FADE_OUT_ANIM);
 
         if (m_timer <= 0.0f)
+        {
             EndFadeOut();
+        }
     }
 
     private void Awake()
@@ -62,7 +66,9 @@ public class BackgroundFog : MonoBehaviour
         {
             m_timer -= Time.unscaledDeltaTime;
             if (m_timer <= 0.0f)
+            {
                 EndFadeOut();
+            }
         }
     }
 
@@ -74,10 +80,9 @@ public class BackgroundFog : MonoBehaviour
 
     private void Play(int state)
     {
-        if (m_animator == null)
-            m_animator = GetComponent<Animator>();
-
         if (m_animator != null)
+        {
             m_animator.Play(state);
+        }
     }
 }

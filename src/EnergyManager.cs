@@ -60,9 +60,13 @@ public class EnergyManager : MonoBehaviour
     public void IncreaseEnergy(EnergyType energyType, int energy, int chainCounter)
     {
         if (energyType == EnergyType.Fire)
+        {
             m_fireEnergy.Increase(energy);
+        }
         else if (energyType == EnergyType.Water)
+        {
             m_waterEnergy.Increase(energy);
+        }
     }
 
     private void Awake()

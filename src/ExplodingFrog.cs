@@ -22,9 +22,6 @@ public class ExplodingFrog : MonoBehaviour
         for (int i = 0; i < m_parts.Length; ++i)
         {
             FrogPart part = m_parts[i];
-            if (part == null)
-                continue;
-
             part.gameObject.SetActive(true);
 
             Vector2 direction = (Vector2)part.transform.position - centre;
@@ -32,12 +29,9 @@ public class ExplodingFrog : MonoBehaviour
             direction = direction.sqrMagnitude > 0.0f ? direction.normalized : Vector2.up;
 
             Rigidbody2D body = part.GetComponent<Rigidbody2D>();
-            if (body != null)
-            {
-                body.isKinematic = false;
-                body.velocity = Vector2.zero;
-                body.AddForce(direction * m_force);
-            }
+            body.isKinematic = false;
+            body.velocity = Vector2.zero;
+            body.AddForce(direction * m_force);
         }
     }
 }

@@ -3,17 +3,14 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows a won or lost score ("+50", "-50") in the Text on its object for m_showTime seconds; busy
-/// until then. An Animator with a "Show" state, when present, is restarted with each score.
+/// until then.
 /// </summary>
 [AddComponentMenu("GameUI/Floating Score")]
 public class FloatingScore : MonoBehaviour
 {
     public float m_showTime = 1.0f;
 
-    private readonly int SHOW_ANIM = Animator.StringToHash("Show");
-
     private Text m_text;
-    private Animator m_animator;
     private float m_timer;
 
     public bool isFree
@@ -29,16 +26,15 @@ public class FloatingScore : MonoBehaviour
         m_text.text = (positive ? "+" : "-") + score.ToString();
         m_text.enabled = true;
         m_timer = m_showTime;
-
-        if (m_animator != null)
-            m_animator.Play(SHOW_ANIM, 0, 0.0f);
     }
 
     private void Awake()
     {
         Init();
         if (isFree)
+        {
             m_text.enabled = false;
+        }
     }
 
     private void Update()
@@ -47,7 +43,9 @@ public class FloatingScore : MonoBehaviour
         {
             m_timer -= Time.deltaTime;
             if (m_timer <= 0.0f)
+            {
                 m_text.enabled = false;
+            }
         }
     }
 
@@ -56,7 +54,6 @@ public class FloatingScore : MonoBehaviour
         if (m_text == null)
         {
             m_text = GetComponent<Text>();
-            m_animator = GetComponent<Animator>();
         }
     }
 }

@@ -27,12 +27,6 @@ public class GameObjectPool : MonoBehaviour
     /// </summary>
     public void CreatePool(GameObject prefab, string name, Transform parent, int initialCapacity, int maxObjects, Func<GameObject, GameObject> create = null)
     {
-        if (m_pools.ContainsKey(name))
-        {
-            game.Log.Warning("Pool {0} already exists!", name);
-            return;
-        }
-
         Pool pool = new Pool();
         pool.prefab = prefab;
         pool.parent = parent;
@@ -43,7 +37,9 @@ public class GameObjectPool : MonoBehaviour
 
         int count = Mathf.Min(initialCapacity, maxObjects);
         for (int i = 0; i < count; ++i)
+        {
             AddObject(pool);
+        }
     }
 
     /// <summary>
@@ -54,29 +50,29 @@ public class GameObjectPool : MonoBehaviour
     {
         Pool pool;
         if (name == null || !m_pools.TryGetValue(name, out pool))
+        {
             return null;
+        }
 
         PoolObject found = null;
         for (int i = pool.objects.Count - 1; i >= 0; --i)
         {
-            PoolObject poolObject = pool.objects[i];
-            if (poolObject == null)
+            if (pool.objects[i].isAvailableForReuse)
             {
-                // Destroyed objects leave the pool.
-                pool.objects.RemoveAt(i);
-            }
-            else if (poolObject.isAvailableForReuse)
-            {
-                found = poolObject;
+                found = pool.objects[i];
                 break;
             }
         }
 
         if (found == null && pool.objects.Count < pool.maxObjects)
+        {
             found = AddObject(pool);
+        }
 
         if (found == null)
+        {
             return null;
+        }
 
         found.isAvailableForReuse = false;
         found.gameObject.SetActive(true);
@@ -90,7 +86,9 @@ public class GameObjectPool : MonoBehaviour
 
         PoolObject poolObject = go.GetComponent<PoolObject>();
         if (poolObject == null)
+        {
             poolObject = go.AddComponent<PoolObject>();
+        }
 
         // Setting it free also deactivates it.
         poolObject.isAvailableForReuse = true;

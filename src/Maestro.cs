@@ -36,9 +36,13 @@ public class Maestro : MonoBehaviour
         {
             m_paused = value;
             if (value)
+            {
                 source.Pause();
+            }
             else
+            {
                 source.UnPause();
+            }
         }
     }
 
@@ -50,7 +54,9 @@ public class Maestro : MonoBehaviour
             {
                 m_source = GetComponent<AudioSource>();
                 if (m_source == null)
+                {
                     m_source = gameObject.AddComponent<AudioSource>();
+                }
             }
             return m_source;
         }
@@ -68,7 +74,9 @@ public class Maestro : MonoBehaviour
         music.clip = m_music;
         music.loop = true;
         if (m_music != null)
+        {
             music.Play();
+        }
     }
 
     private static float GetVolume(Volume volume)

@@ -18,7 +18,9 @@ public class PoolObject : MonoBehaviour
         {
             m_availableForReuse = value;
             if (value)
+            {
                 gameObject.SetActive(false);
+            }
         }
     }
 }

@@ -31,7 +31,9 @@ public class ScreenDrag : MonoBehaviour
             m_dragging = true;
             m_screenPoint = point;
             if (OnDragBegin != null)
+            {
                 OnDragBegin(this);
+            }
         }
         else if (m_dragging && Input.GetMouseButton(0))
         {
@@ -39,7 +41,9 @@ public class ScreenDrag : MonoBehaviour
             {
                 m_screenPoint = point;
                 if (OnDragUpdate != null)
+                {
                     OnDragUpdate(this);
+                }
             }
         }
         else if (m_dragging)
@@ -52,13 +56,17 @@ public class ScreenDrag : MonoBehaviour
     private void OnDisable()
     {
         if (m_dragging)
+        {
             EndDrag();
+        }
     }
 
     private void EndDrag()
     {
         m_dragging = false;
         if (OnDragEnd != null)
+        {
             OnDragEnd(this);
+        }
     }
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Fades a full-screen overlay (m_overlay, or an Image on this object) between clear and a colour,
-/// in unscaled time so it works while the game is paused. The overlay is hidden while no fade has
-/// started and once a fade-in has cleared it.
+/// Fades a full-screen overlay (m_overlay) between clear and a colour, in unscaled time so it works
+/// while the game is paused. The overlay is hidden while no fade has started and once a fade-in has
+/// cleared it.
 /// </summary>
 [AddComponentMenu("GameUI/Screen Fader")]
 public class ScreenFader : MonoBehaviour
@@ -41,17 +41,18 @@ public class ScreenFader : MonoBehaviour
 
     private void Awake()
     {
-        if (m_overlay == null)
-            m_overlay = GetComponent<Image>();
-
-        if (!m_fading && m_overlay != null)
+        if (!m_fading)
+        {
             m_overlay.enabled = false;
+        }
     }
 
     private void Update()
     {
         if (!m_fading)
+        {
             return;
+        }
 
         m_elapsed += Time.unscaledDeltaTime;
 
@@ -59,14 +60,13 @@ public class ScreenFader : MonoBehaviour
         SetAlpha(Mathf.Lerp(m_fromAlpha, m_toAlpha, t));
 
         if (m_elapsed >= m_time + m_hold)
+        {
             Finish();
+        }
     }
 
     private void Begin(Color color, float fromAlpha, float toAlpha, float time, float hold, Action done)
     {
-        if (m_overlay == null)
-            m_overlay = GetComponent<Image>();
-
         m_color = color;
         m_fromAlpha = fromAlpha;
         m_toAlpha = toAlpha;
@@ -78,8 +78,7 @@ public class ScreenFader : MonoBehaviour
         // A fader switched off after its last fade must run again.
         enabled = true;
 
-        if (m_overlay != null)
-            m_overlay.enabled = true;
+        m_overlay.enabled = true;
         SetAlpha(fromAlpha);
     }
 
@@ -89,22 +88,23 @@ public class ScreenFader : MonoBehaviour
         SetAlpha(m_toAlpha);
 
         // A clear overlay is hidden so it does not cover the screen.
-        if (m_toAlpha <= 0.0f && m_overlay != null)
+        if (m_toAlpha <= 0.0f)
+        {
             m_overlay.enabled = false;
+        }
 
         Action done = m_done;
         m_done = null;
         if (done != null)
+        {
             done();
+        }
     }
 
     private void SetAlpha(float alpha)
     {
-        if (m_overlay != null)
-        {
-            Color color = m_color;
-            color.a = alpha;
-            m_overlay.color = color;
-        }
+        Color color = m_color;
+        color.a = alpha;
+        m_overlay.color = color;
     }
 }

@@ -46,7 +46,9 @@ public class SfxManager : MonoBehaviour
             {
                 float factor = volumeFactor;
                 for (int i = 0; i < m_channels.Count; ++i)
+                {
                     m_channels[i].source.volume = m_channels[i].volume * factor;
+                }
             }
         }
     }
@@ -68,7 +70,9 @@ public class SfxManager : MonoBehaviour
     {
         Channel channel = StartChannel(clip, volume, false);
         if (channel != null)
+        {
             channel.transform.position = transform.position;
+        }
     }
 
     /// <summary>
@@ -78,7 +82,9 @@ public class SfxManager : MonoBehaviour
     {
         Channel channel = StartChannel(clip, volume, false);
         if (channel != null)
+        {
             channel.transform.position = position;
+        }
     }
 
     /// <summary>
@@ -88,7 +94,9 @@ public class SfxManager : MonoBehaviour
     {
         Channel channel = StartChannel(clip, volume, false);
         if (channel != null)
+        {
             SetTarget(channel, target);
+        }
     }
 
     /// <summary>
@@ -98,7 +106,9 @@ public class SfxManager : MonoBehaviour
     public void StartLoop(GameObject obj, int id, AudioClip clip, float volume)
     {
         if (FindLoop(obj, id) != null)
+        {
             return;
+        }
 
         Channel channel = StartChannel(clip, volume, true);
         if (channel != null)
@@ -106,7 +116,9 @@ public class SfxManager : MonoBehaviour
             channel.loopObject = obj;
             channel.loopId = id;
             if (obj != null)
+            {
                 SetTarget(channel, obj.transform);
+            }
         }
     }
 
@@ -114,7 +126,9 @@ public class SfxManager : MonoBehaviour
     {
         Channel channel = FindLoop(obj, id);
         if (channel != null)
+        {
             StopChannel(channel);
+        }
     }
 
     private void Awake()
@@ -140,20 +154,30 @@ public class SfxManager : MonoBehaviour
         {
             Channel channel = m_channels[i];
             if (!channel.hasTarget)
+            {
                 continue;
+            }
 
             if (channel.target == null)
             {
                 // The target was destroyed: its loop ends, a single sound plays on where it is.
                 if (channel.isLoop)
+                {
                     StopChannel(channel);
+                }
                 else
+                {
                     channel.hasTarget = false;
+                }
             }
             else if (channel.isLoop || channel.source.isPlaying)
+            {
                 channel.transform.position = channel.target.position;
+            }
             else
+            {
                 channel.hasTarget = false;
+            }
         }
     }
 
@@ -161,11 +185,15 @@ public class SfxManager : MonoBehaviour
     {
         float factor = volumeFactor;
         if (clip == null || factor <= 0.0f || m_channels == null)
+        {
             return null;
+        }
 
         Channel channel = FindFreeChannel();
         if (channel == null)
+        {
             return null;
+        }
 
         channel.volume = volume;
         channel.hasTarget = false;
@@ -196,7 +224,9 @@ public class SfxManager : MonoBehaviour
         {
             Channel channel = m_channels[i];
             if (!channel.isLoop && !channel.source.isPlaying)
+            {
                 return channel;
+            }
         }
         return null;
     }
@@ -204,13 +234,17 @@ public class SfxManager : MonoBehaviour
     private Channel FindLoop(GameObject obj, int id)
     {
         if (m_channels == null)
+        {
             return null;
+        }
 
         for (int i = 0; i < m_channels.Count; ++i)
         {
             Channel channel = m_channels[i];
             if (channel.isLoop && channel.loopId == id && ReferenceEquals(channel.loopObject, obj))
+            {
                 return channel;
+            }
         }
         return null;
     }

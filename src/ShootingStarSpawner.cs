@@ -29,7 +29,7 @@ public class ShootingStarSpawner : MonoBehaviour
 
         for (int i = 1; i < factor; ++i)
         {
-            GameObject go = m_pool != null ? m_pool.GetGameObject(m_poolName) : null;
+            GameObject go = m_pool.GetGameObject(m_poolName);
             if (!go)
             {
                 game.Log.Warning("No more shooting stars in pool!");
@@ -42,17 +42,16 @@ public class ShootingStarSpawner : MonoBehaviour
 
             ShootingStar star = go.GetComponent<ShootingStar>();
             if (star)
+            {
                 star.Show(position, Random.Range(-m_rotationVariance, m_rotationVariance));
+            }
         }
     }
 
     private void Start()
     {
         m_pool = GetComponent<GameObjectPool>();
-        if (m_prefab != null)
-        {
-            m_poolName = m_prefab.name;
-            m_pool.CreatePool(m_prefab, m_poolName, transform, m_initialPoolCapacity, m_maxPoolObjects);
-        }
+        m_poolName = m_prefab.name;
+        m_pool.CreatePool(m_prefab, m_poolName, transform, m_initialPoolCapacity, m_maxPoolObjects);
     }
 }

@@ -34,21 +34,27 @@ public class SoundButton : MonoBehaviour
             m_gameSettings.musicVolume = volume;
             Maestro maestro = FindObjectOfType<Maestro>();
             if (maestro != null)
+            {
                 maestro.volumeSetting = volume;
+            }
         }
         else
         {
             m_gameSettings.sfxVolume = volume;
             SfxManager sfxManager = FindObjectOfType<SfxManager>();
             if (sfxManager != null)
+            {
                 sfxManager.volumeSetting = volume;
+            }
         }
 
         UpdateSprite();
 
         // Played after the change, so turning sfx off is silent.
         if (m_sfxPlayer != null)
+        {
             m_sfxPlayer.Play(SfxId.ButtonClick);
+        }
     }
 
     private void Start()

@@ -26,7 +26,7 @@ public class SplashSpawner : MonoBehaviour
     /// </summary>
     public void Spawn(Vector3 position)
     {
-        GameObject go = m_pool != null ? m_pool.GetGameObject(m_poolName) : null;
+        GameObject go = m_pool.GetGameObject(m_poolName);
         if (go)
         {
             go.transform.position = position;
@@ -44,11 +44,8 @@ public class SplashSpawner : MonoBehaviour
     private void Start()
     {
         m_pool = GetComponent<GameObjectPool>();
-        if (m_prefab != null)
-        {
-            m_poolName = m_prefab.name;
-            m_pool.CreatePool(m_prefab, m_poolName, transform, m_initialPoolCapacity, m_maxPoolObjects);
-        }
+        m_poolName = m_prefab.name;
+        m_pool.CreatePool(m_prefab, m_poolName, transform, m_initialPoolCapacity, m_maxPoolObjects);
     }
 
     private void Update()
@@ -60,7 +57,9 @@ public class SplashSpawner : MonoBehaviour
             {
                 PoolObject splash = m_splashes[i];
                 if (splash != null)
+                {
                     splash.isAvailableForReuse = true;
+                }
 
                 m_splashes.RemoveAt(i);
                 m_timers.RemoveAt(i);

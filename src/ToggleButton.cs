@@ -13,7 +13,9 @@ public class ToggleButton : MonoBehaviour
     {
         // Looked up here, since this may be called before Awake of an inactive object.
         if (m_button == null)
+        {
             m_button = GetComponent<Button>();
+        }
 
         m_button.interactable = isEnabled;
     }

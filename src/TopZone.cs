@@ -10,6 +10,8 @@ public class TopZone : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D other)
     {
         if (other.CompareTag(GameTags.player))
+        {
             GameManager.playerControl.OnHitTopZone();
+        }
     }
 }

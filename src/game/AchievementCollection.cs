@@ -39,7 +39,12 @@ namespace game
         public int[] counts
         {
             get { return m_counts; }
-            set { m_counts = value ?? new int[0]; }
+            set { m_counts = value; }
+        }
+
+        private static PlayServices playServices
+        {
+            get { return GameManager.playServices; }
         }
 
         public void SetCount(AchievementName name, int count)
@@ -75,11 +80,7 @@ namespace game
                 SetCount(AchievementName.BubbleTap, count);
             }
 
-            PlayServices services = playServices;
-            if (services != null)
-            {
-                services.UpdateAchievement(s_ids[(int)AchievementName.BubbleTap], 1);
-            }
+            playServices.UpdateAchievement(s_ids[(int)AchievementName.BubbleTap], 1);
         }
 
         /// <summary>
@@ -102,8 +103,7 @@ namespace game
         /// </summary>
         public void UpdateMoonPhase(Moon moon)
         {
-            PlayServices services = playServices;
-            if (moon == null || services == null)
+            if (moon == null)
             {
                 return;
             }
@@ -112,11 +112,11 @@ namespace game
             if (moon.isFullMoon)
             {
                 SetCount(AchievementName.MoonshineBubbles, GetCount(AchievementName.MoonshineBubbles) + 1);
-                services.UnlockAchievement(id);
+                playServices.UnlockAchievement(id);
             }
             else
             {
-                services.RevealAchievement(id);
+                playServices.RevealAchievement(id);
             }
         }
 
@@ -130,25 +130,12 @@ namespace game
             SetCount(name, GetCount(name) + 1);
 
             // The service counts the steps.
-            PlayServices services = playServices;
-            if (services != null)
-            {
-                services.UpdateAchievement(s_ids[(int)name], 1);
-            }
+            playServices.UpdateAchievement(s_ids[(int)name], 1);
         }
 
         private void Unlock(AchievementName name)
         {
-            PlayServices services = playServices;
-            if (services != null)
-            {
-                services.UnlockAchievement(s_ids[(int)name]);
-            }
-        }
-
-        private static PlayServices playServices
-        {
-            get { return GameManager.instance != null ? GameManager.playServices : null; }
+            playServices.UnlockAchievement(s_ids[(int)name]);
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace game
 {
     /// <summary>
@@ -38,11 +36,6 @@ namespace game
 
         public T GetAt(int index)
         {
-            if (index < 0 || index >= m_count)
-            {
-                throw new ArgumentOutOfRangeException("index");
-            }
-
             return m_items[(m_start + index) % m_items.Length];
         }
     }
