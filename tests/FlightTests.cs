@@ -88,9 +88,7 @@ public class FlightTests : GameTest
 	[Fact]
 	public void PlayerGlidesToItsPlaceAndTheWorldScrollsUpToItsTarget()
 	{
-		PlayerControl player = TakeOff();
-		Rigidbody2D body = player.GetComponent<Rigidbody2D>();
-		body.isKinematic = true;
+		PlayerControl player = Hover();
 		ParallaxMeta near = GameManager.playerParallax;
 		float speed = near.scrollSpeed;
 		Play("wait 0.5");

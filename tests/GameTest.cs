@@ -68,6 +68,22 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// Flying, but held in place so that no tap or fall gets in the way.
+	/// </summary>
+	protected PlayerControl Hover()
+	{
+		PlayerControl player = TakeOff();
+		player.GetComponent<Rigidbody2D>().isKinematic = true;
+		return player;
+	}
+
+	protected static void PickUp(PlayerControl player, game.EnergyType type, int count)
+	{
+		for (int i = 0; i < count; ++i)
+			player.PickUpItem(type, player.position);
+	}
+
+	/// <summary>
 	/// Runs the commands and returns what they printed.
 	/// </summary>
 	protected string Play(params string[] commands)

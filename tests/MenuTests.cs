@@ -67,18 +67,15 @@ public class MenuTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(SystemLanguage.German, "http://studio.example/datenschutzerklaerung")]
-	[InlineData(SystemLanguage.French, "http://studio.example/privacy-policy")]
-	public void WebsiteOpensThePrivacyPageOfTheLanguageAndClosesTheOptions(SystemLanguage language, string page)
+	[InlineData(SystemLanguage.German, "WebsiteButton", "http://studio.example/datenschutzerklaerung")]
+	[InlineData(SystemLanguage.French, "WebsiteButton", "http://studio.example/privacy-policy")]
+	[InlineData(SystemLanguage.French, "FacebookButton", "https://www.facebook.com/examplegamepage")]
+	public void LinksOpenTheirPageInTheLanguageAndCloseTheOptions(SystemLanguage language, string button, string page)
 	{
 		Host.SetLanguage(language);
 		Start();
-		Play("wait 1", "click OptionsButton", "wait 0.5", "click WebsiteButton", "wait 0.5");
+		Play("wait 1", "click OptionsButton", "wait 0.5", "click " + button, "wait 0.5");
 		Assert.Equal(new[] { page }, Host.openedUrls);
-		Assert.False(Active("CreditsButton"));
-
-		Play("click OptionsButton", "wait 0.5", "click FacebookButton", "wait 0.5");
-		Assert.Equal("https://www.facebook.com/examplegamepage", Host.openedUrls.Last());
 		Assert.False(Active("CreditsButton"));
 	}
 

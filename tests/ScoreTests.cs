@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using game;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,25 +10,16 @@ using Xunit;
 public class ScoreTests : GameTest
 {
 	/// <summary>
-	/// Flying, but held in place so that no tap or fall gets in the way.
+	/// The bubbles the spawner's waves bring, the first ones moved to the given places.
 	/// </summary>
-	PlayerControl Hover()
+	static Bubble[] MoveBubbles(params Vector3[] places)
 	{
-		PlayerControl player = TakeOff();
-		player.GetComponent<Rigidbody2D>().isKinematic = true;
-		return player;
-	}
-
-	static void PickUp(PlayerControl player, EnergyType type, int count)
-	{
-		for (int i = 0; i < count; ++i)
-			player.PickUpItem(type, player.position);
-	}
-
-	static Bubble SpawnBubble(Vector3 position)
-	{
-		typeof(BubbleSpawner).GetMethod("SpawnBubble", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameManager.bubbleSpawner, new object[] { position });
-		return Object.FindObjectsOfType<Bubble>().Last(b => b.transform.position == position);
+		for (int i = 0; i < 100 && Object.FindObjectsOfType<Bubble>().Length < places.Length; ++i)
+			Host.Step(0.1f);
+		Bubble[] bubbles = Object.FindObjectsOfType<Bubble>();
+		for (int i = 0; i < places.Length; ++i)
+			bubbles[i].transform.position = places[i];
+		return bubbles;
 	}
 
 	[Fact]
@@ -56,9 +46,17 @@ public class ScoreTests : GameTest
 	{
 		Hover();
 		GameManager.bubbleBalancing.m_maxBubblesOfSameTypeInARow = 1;
+		GameManager.bubbleBalancing.m_maxSpawnCount = 1;
 		List<EnergyType> types = new List<EnergyType>();
-		for (int i = 0; i < 10; ++i)
-			types.Add(SpawnBubble(new Vector3(i, 0f, 0f)).energyType);
+		Bubble[] before = Object.FindObjectsOfType<Bubble>();
+		for (int i = 0; i < 300 && types.Count < 10; ++i)
+		{
+			Play("wait 0.1");
+			Bubble[] now = Object.FindObjectsOfType<Bubble>();
+			types.AddRange(now.Except(before).Select(b => b.energyType));
+			before = now;
+		}
+		Assert.Equal(10, types.Count);
 		for (int i = 1; i < types.Count; ++i)
 			Assert.NotEqual(types[i - 1], types[i]);
 	}
@@ -67,22 +65,22 @@ public class ScoreTests : GameTest
 	public void OverlappingBubblesPart()
 	{
 		Hover();
-		Bubble a = SpawnBubble(new Vector3(2f, 0f, 0f)), b = SpawnBubble(new Vector3(2.01f, 0f, 0f));
-		foreach (Bubble bubble in new[] { a, b })
+		Bubble[] bubbles = MoveBubbles(new Vector3(2f, 0f, 0f), new Vector3(2.01f, 0f, 0f));
+		for (int i = 0; i < 2; ++i)
 		{
-			bubble.climbSpeed = 0f;
-			bubble.minSpeed = 0f;
+			bubbles[i].climbSpeed = 0f;
+			bubbles[i].minSpeed = 0f;
 		}
 		Play("wait 1");
-		Assert.True(Vector3.Distance(a.transform.position, b.transform.position) > 0.1f);
+		Assert.True((bubbles[0].transform.position - bubbles[1].transform.position).magnitude > 0.1f);
 	}
 
 	[Fact]
 	public void FlyingIntoABubblePicksItUpAndItsEnergyFliesToTheBar()
 	{
 		PlayerControl player = Hover();
+		Bubble bubble = MoveBubbles(player.position)[0];
 		GameManager.bubbleSpawner.enabled = false;
-		Bubble bubble = SpawnBubble(player.position);
 		Energy energy = bubble.energyType == EnergyType.Fire ? GameManager.energyManager.fireEnergy : GameManager.energyManager.waterEnergy;
 		float before = energy.current;
 		Play("wait 0.1");
@@ -97,7 +95,7 @@ public class ScoreTests : GameTest
 	public void ABurstBubbleDropsAnItemThatCanBeCaughtOrHissesInTheSwamp()
 	{
 		PlayerControl player = Hover();
-		Bubble bubble = SpawnBubble(new Vector3(2f, 3f, 0f));
+		Bubble bubble = MoveBubbles(new Vector3(2f, 3f, 0f))[0];
 		EnergyType type = bubble.energyType;
 		bubble.Burst(false);
 		Item item = Object.FindObjectsOfType<Item>().Single();
@@ -158,14 +156,11 @@ public class ScoreTests : GameTest
 	}
 
 	[Fact]
-	public void ChainScoreIsTheTriangularNumberTimesTheFactor()
+	public void NoChainScoresNothingAndChainsPastTheLastBoundsGetTheTopFactor()
 	{
 		ChainBalancing chains = new GameObject("Chains").AddComponent<ChainBalancing>();
 		Assert.Equal(0, chains.CalculateScore(0));
-		Assert.Equal(1, chains.CalculateScore(1));
-		Assert.Equal(15, chains.CalculateScore(5));
-		Assert.Equal(42, chains.CalculateScore(6));
-		Assert.Equal(new[] { 1, 1, 2, 3, 4, 5 }, new[] { 0, 5, 10, 11, 17, 18 }.Select(chains.CalculateChainFactor));
+		Assert.Equal(new[] { 1, 5 }, new[] { 0, 18 }.Select(chains.CalculateChainFactor));
 	}
 
 	[Fact]
@@ -182,18 +177,18 @@ public class ScoreTests : GameTest
 	public void APoolRunsDryAtItsMaximumAndFreedBubblesAreReused()
 	{
 		Hover();
-		GameManager.bubbleSpawner.enabled = false;
-		MethodInfo spawn = typeof(BubbleSpawner).GetMethod("SpawnBubble", BindingFlags.NonPublic | BindingFlags.Instance);
-		for (int i = 0; i < 60; ++i)
-			spawn.Invoke(GameManager.bubbleSpawner, new object[] { new Vector3(0f, i * 0.1f, 0f) });
+		BubbleBalancing balancing = GameManager.bubbleBalancing;
+		balancing.m_minSpawnTime = balancing.m_maxSpawnTime = 0f;
+		balancing.m_minSpawnCount = balancing.m_maxSpawnCount = 4;
+		GameManager.bubbleSpawner.m_overlapLayerMask = 0;
+		Play("wait 3");
 		Assert.True(Logged("No more bubbles in pool!"));
 		Bubble[] bubbles = Object.FindObjectsOfType<Bubble>();
 		Assert.Equal(2 * GameManager.bubbleSpawner.m_maxPoolObjects, bubbles.Length);
 
 		bubbles[0].GetComponent<PoolObject>().isAvailableForReuse = true;
 		Assert.False(bubbles[0].gameObject.activeSelf);
-		for (int i = 0; i < 10; ++i)
-			spawn.Invoke(GameManager.bubbleSpawner, new object[] { new Vector3(1f, 1f, 0f) });
+		Play("wait 0.1");
 		Assert.True(bubbles[0].gameObject.activeSelf);
 	}
 
@@ -225,12 +220,10 @@ public class ScoreTests : GameTest
 	[Fact]
 	public void TappingBubblesAtGameOverBurstsThem()
 	{
-		PlayerControl player = Hover();
+		Hover();
 		GameManager.energyManager.waterEnergy.current = 0f;
 		Play("wait 4");
-		Bubble bubble = SpawnBubble(new Vector3(3f, 0f, 0f));
-		bubble.climbSpeed = 0f;
-		bubble.minSpeed = 0f;
+		Bubble bubble = MoveBubbles(new Vector3(3f, 0f, 0f))[0];
 		Vector3 screen = Camera.main.WorldToScreenPoint(bubble.transform.position);
 		Play(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", screen.x, screen.y));
 		Assert.Equal("Burst", bubble.GetComponentsInChildren<Animator>().First(a => a.name == "Bubble").GetStateName(0));

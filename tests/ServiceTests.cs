@@ -14,16 +14,23 @@ public class ServiceTests : GameTest
 	PlayerControl PlaySignedInGame(int gameCount = 2)
 	{
 		Save(settings => settings.autoLogin = true);
-		PlayerControl player = TakeOff();
+		PlayerControl player = Hover();
 		Assert.True(GameManager.playServices.isAuthenticated);
-		player.GetComponent<Rigidbody2D>().isKinematic = true;
-		player.PickUpItem(EnergyType.Fire, player.position);
-		player.PickUpItem(EnergyType.Fire, player.position);
-		player.PickUpItem(EnergyType.Water, player.position);
+		PickUp(player, EnergyType.Fire, 2);
+		PickUp(player, EnergyType.Water, 1);
 		GameManager.gameSettings.gameCount = gameCount;
 		GameManager.energyManager.waterEnergy.current = 0f;
 		Play("wait 4");
 		return player;
+	}
+
+	/// <summary>
+	/// Hovering, a chain of six fires, then a pause and a resume.
+	/// </summary>
+	void ChainOfSixAndAPause()
+	{
+		PickUp(Hover(), EnergyType.Fire, 6);
+		Play("click PauseButton", "click ResumeButton", "wait 1");
 	}
 
 	static string Achievements()
@@ -99,11 +106,7 @@ public class ServiceTests : GameTest
 	public void AchievementsReachTheServiceWhileSignedInAndStayInTheSavegame()
 	{
 		Save(settings => settings.autoLogin = true);
-		PlayerControl player = TakeOff();
-		player.GetComponent<Rigidbody2D>().isKinematic = true;
-		for (int i = 0; i < 6; ++i)
-			player.PickUpItem(EnergyType.Fire, player.position);
-		Play("click PauseButton", "click ResumeButton", "wait 1");
+		ChainOfSixAndAPause();
 		GameManager.gameSettings.gameCount = 99;
 		GameManager.energyManager.waterEnergy.current = 0f;
 		Play("wait 4");
@@ -127,11 +130,7 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void SignedOutNothingIsSent()
 	{
-		PlayerControl player = TakeOff();
-		player.GetComponent<Rigidbody2D>().isKinematic = true;
-		for (int i = 0; i < 6; ++i)
-			player.PickUpItem(EnergyType.Fire, player.position);
-		Play("click PauseButton", "click ResumeButton", "wait 1");
+		ChainOfSixAndAPause();
 		Assert.Equal(1, GameManager.achievements.counts[(int)AchievementName.CoffeeBreak]);
 		Assert.EndsWith("would open. ", Achievements());
 		Assert.False(Active("LeaderboardsButton"));
@@ -151,9 +150,8 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void BannerShowsOnPauseAndGameOverAndInterstitialsOnPauseAndEveryTwentiethGame()
 	{
-		PlayerControl player = TakeOff();
+		Hover();
 		Assert.True(AdManager.interstitialLoaded);
-		player.GetComponent<Rigidbody2D>().isKinematic = true;
 		Play("click PauseButton");
 		Assert.True(AdManager.bannerVisible);
 		Assert.Equal(1, Host.log.Count(line => line.Contains("interstitial shown")));
@@ -170,25 +168,15 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void AnalyticsQueuesScreensAndEventsAndSendsThemOnSceneChange()
+	public void AnalyticsQueuesHitsAndTheGameSendsThemAsItFadesOut()
 	{
-		Save(settings => settings.gameCount = 2);
-		Start();
-		Play("click OptionsButton", "click QualityButton");
-		Assert.Equal(new[] { "screen Title", "event Button/Quality/None" }, GameAnalytics.instance.pendingHits);
-		Assert.False(Logged("GameAnalytics: screen Title"));
-		Play("click PlayButton", "wait 1.5");
-		Assert.True(Logged("GameAnalytics: event Button/Quality/None"));
-		Assert.Contains(GameAnalytics.instance.pendingHits, hit => hit.StartsWith("screen Intro"));
-	}
-
-	[Fact]
-	public void ACorruptSavegameLogsItsExceptionEvent()
-	{
-		Save(settings => settings.hiscore = 1234);
-		string file = Path.Combine(Application.persistentDataPath, "savegame.xml");
-		File.WriteAllText(file, File.ReadAllText(file).Replace("1234", "9999"));
-		Start();
-		Assert.Contains("event Exception/SavegameCorrupted/None", GameAnalytics.instance.pendingHits);
+		TakeOff();
+		GameManager.energyManager.waterEnergy.current = 0f;
+		Play("wait 4");
+		Assert.Contains(GameAnalytics.instance.pendingHits, hit => hit.StartsWith("event Game/PlayerDied/None"));
+		Assert.False(Logged("GameAnalytics: event Game/PlayerDied"));
+		Play("click RetryButton");
+		Assert.True(Logged("GameAnalytics: event Game/PlayerDied"));
+		Assert.Equal(new[] { "event Button/Retry/None" }, GameAnalytics.instance.pendingHits);
 	}
 }

@@ -25,9 +25,10 @@ public class StartTests : GameTest
 		Assert.Equal(1234, second.gameSettings.hiscore);
 
 		File.WriteAllText(savegameFile, File.ReadAllText(savegameFile).Replace("1234", "9999"));
-		second.Load();
-		Assert.Equal(0, second.gameSettings.hiscore);
+		Start();
+		Assert.Equal(0, Object.FindObjectOfType<SavegameManager>().gameSettings.hiscore);
 		Assert.DoesNotContain("9999", File.ReadAllText(savegameFile));
+		Assert.Contains("event Exception/SavegameCorrupted/None", GameAnalytics.instance.pendingHits);
 	}
 
 	[Fact]
