@@ -55,12 +55,7 @@ public class SplashSpawner : MonoBehaviour
             m_timers[i] -= Time.deltaTime;
             if (m_timers[i] <= 0.0f)
             {
-                PoolObject splash = m_splashes[i];
-                if (splash != null)
-                {
-                    splash.isAvailableForReuse = true;
-                }
-
+                m_splashes[i].isAvailableForReuse = true;
                 m_splashes.RemoveAt(i);
                 m_timers.RemoveAt(i);
             }
