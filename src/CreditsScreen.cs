@@ -226,7 +226,7 @@ public class CreditsScreen : MonoBehaviour
          m_lastDelta = deltaY;
 
          // Updates scroll speed.
-         m_currentScrollSpeed = m_lastDelta;
+         m_currentScrollSpeed = m_lastDelta / Time.deltaTime;
       }
       else
       {
@@ -240,6 +240,6 @@ public class CreditsScreen : MonoBehaviour
    {
       m_dragging = false;
       
-      m_currentScrollSpeed = m_lastDelta;
+      m_currentScrollSpeed = m_lastDelta / Time.deltaTime;
    }
 }

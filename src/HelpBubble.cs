@@ -25,6 +25,7 @@ public class HelpBubble : UnityEngine.MonoBehaviour
 
 	public void Reset()
 	{
+		m_delay = 0.0f;
 		m_bubbleAnimator.Play(IDLE_ANIM);
 		m_itemAnimator.Play(IDLE_ANIM);
 	}

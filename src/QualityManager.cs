@@ -37,7 +37,12 @@ public class QualityManager : MonoBehaviour
 	void Start ()
     {
         // A value of -1 leaves the frame rate at the platform default.
-        Application.targetFrameRate = m_androidTargetFrameRate;
+        if (Application.platform == RuntimePlatform.Android)
+            Application.targetFrameRate = m_androidTargetFrameRate;
+        else if (Application.platform == RuntimePlatform.IPhonePlayer)
+            Application.targetFrameRate = m_iPhoneTargetFrameRate;
+        else
+            Application.targetFrameRate = m_standaloneTargetFrameRate;
         
         // Disable v-sync to match waterdrops etc to the same speed.
         QualitySettings.vSyncCount = 0;

@@ -108,9 +108,15 @@ public class SavegameManager : MonoBehaviour
 		
 		XmlSerializer serializer = new XmlSerializer(typeof(game.Savegame));
 		XmlTextWriter textWriter = new XmlTextWriter(filepath, Encoding.UTF8);
-		textWriter.Formatting = System.Xml.Formatting.Indented;
-		serializer.Serialize(textWriter, m_savegame);
-		textWriter.Close();
+		try
+		{
+			textWriter.Formatting = System.Xml.Formatting.Indented;
+			serializer.Serialize(textWriter, m_savegame);
+		}
+		finally
+		{
+			textWriter.Close();
+		}
 	}
 
 	private string CalculateHMAC()

@@ -144,6 +144,7 @@ public class ServiceTests : GameTest
 		Play("click GooglePlayButton", "wait 0.1");
 		Assert.True(ScenePlayServices().isAuthenticated);
 		Assert.Equal(-1, ScenePlayServices().hiscore);
+		Assert.Equal(60, Application.targetFrameRate);
 		NoExceptions();
 	}
 

@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
 
 	public enum NetworkReachability { NotReachable }
 
