@@ -92,13 +92,13 @@ public class CollectedItem : MonoBehaviour
          GameObject go = Instantiate(m_blobPrefabs[i]) as GameObject;
          go.transform.parent = m_transform;
          go.SetActive(false);
-         EnergyBlob eb = go.GetComponent<EnergyBlob>();
-         m_blobs1.Add(eb);
+         EnergyBlob blob = go.GetComponent<EnergyBlob>();
+         m_blobs1.Add(blob);
 
          // Only the first blob of wave one shows the energy indicator, on its arrival.
          if (i == 0)
          {
-            eb.m_targetReached += OnFirstBlobReachedTarget;
+            blob.m_targetReached += OnFirstBlobReachedTarget;
          }
       }
 
@@ -108,14 +108,14 @@ public class CollectedItem : MonoBehaviour
          GameObject go = Instantiate(m_blobPrefabs[i]) as GameObject;
          go.transform.parent = m_transform;
          go.SetActive(false);
-         EnergyBlob eb = go.GetComponent<EnergyBlob>();
-         m_blobs2.Add(eb);
+         EnergyBlob blob = go.GetComponent<EnergyBlob>();
+         m_blobs2.Add(blob);
 
          // Only the last blob of wave two ends the item, so wave two must be animated or the item
          // only ends when both flags are off.
          if (i == (count - 1))
          {
-            eb.m_targetReached += OnLastBlobReachedTarget;
+            blob.m_targetReached += OnLastBlobReachedTarget;
          }
       }
 

@@ -68,8 +68,8 @@ public class CrownUI : MonoBehaviour
             {
                m_inkLeaks[i].SetActive(true);
 
-               Animator a = m_inkLeaks[i].GetComponent<Animator>();
-               a.Play(INK_DISAPPEAR, 0, 0f);
+               Animator animator = m_inkLeaks[i].GetComponent<Animator>();
+               animator.Play(INK_DISAPPEAR, 0, 0f);
             }
          }
          else

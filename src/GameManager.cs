@@ -4,14 +4,14 @@ using UnityEngine;
 [AddComponentMenu("Game/Game Manager")]
 public class GameManager : MonoBehaviour
 {
-	public GameObject m_locaManagerPrefab; // will be instatiated (if required)
-	public GameObject m_maestroPrefab; // will be instatiated (if required)
+	public GameObject m_locaManagerPrefab; // will be instantiated (if required)
+	public GameObject m_maestroPrefab; // will be instantiated (if required)
 	public GameObject m_qualityManagerPrefab;
 
 	public ParallaxMeta m_playerParallax;
 	public ParallaxMeta m_barrierParallax;
 
-	static GameManager s_m_instance;
+	static GameManager s_instance;
 	
 	// Game components and managers
 	AdManager m_adManager;
@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return s_m_instance;
+			return s_instance;
 		}
 	}
 	
@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour
 		{
 			// Settings and achievements belong to the savegame manager, so they reflect whatever
 			// Load() restored.
-			return s_m_instance.m_savegameManager.achievements;
+			return s_instance.m_savegameManager.achievements;
 		}
 	}
 	
@@ -66,7 +66,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_adManager);
+			return (s_instance.m_adManager);
 		}
 	}
 	
@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_barrierParallax);
+			return (s_instance.m_barrierParallax);
 		}
 	}
 	
@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_barrierSpawner);
+			return (s_instance.m_barrierSpawner);
 		}
 	}
 	
@@ -90,7 +90,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_bubbleSpawner);
+			return (s_instance.m_bubbleSpawner);
 		}
 	}
 	
@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_collectedItemSpawner);
+			return (s_instance.m_collectedItemSpawner);
 		}
 	}
 	
@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_energyManager);
+			return (s_instance.m_energyManager);
 		}
 	}
 	
@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_gameInput);
+			return (s_instance.m_gameInput);
 		}
 	}
 	
@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_savegameManager.gameSettings);
+			return (s_instance.m_savegameManager.gameSettings);
 		}
 	}
 	
@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_gameState);
+			return (s_instance.m_gameState);
 		}
 	}
 	
@@ -138,7 +138,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_itemManager);
+			return (s_instance.m_itemManager);
 		}
 	}
 
@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_itemSpawner);
+			return (s_instance.m_itemSpawner);
 		}
 	}
 
@@ -154,7 +154,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_locaManager);
+			return (s_instance.m_locaManager);
 		}
 	}
 	
@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_maestro);
+			return (s_instance.m_maestro);
 		}
 	}
 	
@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_parallax);
+			return (s_instance.m_parallax);
 		}
 	}
 	
@@ -178,7 +178,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_playerCamera);
+			return (s_instance.m_playerCamera);
 		}
 	}
 	
@@ -186,7 +186,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_playerControl);
+			return (s_instance.m_playerControl);
 		}
 	}
 	
@@ -194,7 +194,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_playerParallax);
+			return (s_instance.m_playerParallax);
 		}
 	}
 	
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_playServices);
+			return (s_instance.m_playServices);
 		}
 	}
 	
@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_scoreManager);
+			return (s_instance.m_scoreManager);
 		}
 	}
 	
@@ -218,7 +218,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_sfxManager);
+			return (s_instance.m_sfxManager);
 		}
 	}
 	
@@ -226,7 +226,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_sfxPlayer);
+			return (s_instance.m_sfxPlayer);
 		}
 	}
 
@@ -234,7 +234,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_shootingStarSpawner);
+			return (s_instance.m_shootingStarSpawner);
 		}
 	}
 
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_splashSpawner);
+			return (s_instance.m_splashSpawner);
 		}
 	}
 
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_barrierBalancing);
+			return (s_instance.m_barrierBalancing);
 		}
 	}
 
@@ -258,7 +258,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_bubbleBalancing);
+			return (s_instance.m_bubbleBalancing);
 		}
 	}
 
@@ -266,7 +266,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_chainBalancing);
+			return (s_instance.m_chainBalancing);
 		}
 	}
 
@@ -274,7 +274,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_energyBalancing);
+			return (s_instance.m_energyBalancing);
 		}
 	}
 
@@ -282,7 +282,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_parallaxBalancing);
+			return (s_instance.m_parallaxBalancing);
 		}
 	}
 
@@ -290,19 +290,19 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return (s_m_instance.m_playerBalancing);
+			return (s_instance.m_playerBalancing);
 		}
 	}
 
 	void Awake()
 	{
 		// Awake assigns the singleton before anything else, so every static accessor below reads
-		// s_m_instance and throws if used before this Awake runs or after a second instance
+		// s_instance and throws if used before this Awake runs or after a second instance
 		// replaces it.
-		Debugger.Assert(s_m_instance == null, "Another instance of GameManager already exists.");
+		Debugger.Assert(s_instance == null, "Another instance of GameManager already exists.");
 
 		// 'this' is the only one that we allow
-		s_m_instance = this;
+		s_instance = this;
 		
 		// Savegame manager and data
 		m_savegameManager = GameHelper.AcquireComponent<SavegameManager>(this);
@@ -313,7 +313,7 @@ public class GameManager : MonoBehaviour
 		// PlayServices
 		m_playServices = GameHelper.AcquireComponent<PlayServices>(this);
 
-		if (m_savegameManager.gameSettings.autoLogin == true)
+		if (m_savegameManager.gameSettings.autoLogin)
 		{
 			// Sign-in is only attempted when the player enabled it in saved settings.
 			m_playServices.Login(true);

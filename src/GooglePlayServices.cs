@@ -210,11 +210,11 @@ internal class GooglePlayServices : IPlayServices
         m_state = game.PlayServiceState.Error;
     }
 
-    private void HandleUnlockAchievementSucceeded(string achievmentId, bool newlyUnlocked)
+    private void HandleUnlockAchievementSucceeded(string achievementId, bool newlyUnlocked)
     {
     }
 
-    private void HandleUnlockAchievementFailed(string achievmentId, string error)
+    private void HandleUnlockAchievementFailed(string achievementId, string error)
     {
         m_state = game.PlayServiceState.Error;
     }

@@ -8,9 +8,9 @@ public class HintTextUI : UnityEngine.MonoBehaviour
     {
         // Asking for the hint moves the settings on to the next one, so each Start shows a
         // different hint.
-        game.TextId oldId = GameManager.gameSettings.GetNextHint();
+        game.TextId hintId = GameManager.gameSettings.GetNextHint();
 
         LocaText text = GetComponent<LocaText>();
-        text.textId = oldId;
+        text.textId = hintId;
     }
 }

@@ -26,7 +26,7 @@ public class ParallaxLayer : MonoBehaviour
         get { return m_fixedPosition; }
     }
 
-    private const float m_visiblityOffset = 0.1f; // if something is half visible it might still be invisible to the player, so we add a small buffer
+    private const float m_visibilityOffset = 0.1f; // if something is half visible it might still be invisible to the player, so we add a small buffer
 
     /// <summary>
     /// Half width is read once from the sprite bounds, so scaling a sprite after creation does not
@@ -156,7 +156,7 @@ public class ParallaxLayer : MonoBehaviour
         Vector3 position = first.position;
         // Mathf.Lerp clamps t to 0..1. A smoothing of 1 or more applies the full step, 0.5 applies
         // half. With speed 2 and a 0.02 s step, the full step is 0.04 units.
-        position.x = Mathf.Lerp(position.x, position.x - movement, 1 * m_smoothing);
+        position.x = Mathf.Lerp(position.x, position.x - movement, m_smoothing);
         first.position = position;
 
         // Position subsequent sets so that their edges are aligned.
@@ -186,10 +186,10 @@ public class ParallaxLayer : MonoBehaviour
         if (m_nodes.Count > 1)
         {
             Node first = m_nodes.GetAt(0);
-            // Despite its name this is the node's right border. Recycling waits until the whole
-            // node is past the left edge plus the buffer.
-            float leftEdge = first.position.x + first.halfWidth;
-            if (leftEdge < m_cameraLeftPosition - m_visiblityOffset)
+            // Recycling waits until the node's right border, and so the whole node, is past the
+            // left edge plus the buffer.
+            float rightEdge = first.position.x + first.halfWidth;
+            if (rightEdge < m_cameraLeftPosition - m_visibilityOffset)
             {
                 Node last = m_nodes.GetAt(m_nodes.Count - 1);
                 Vector3 position = last.position;
@@ -219,7 +219,7 @@ public class ParallaxLayer : MonoBehaviour
 
             // A node counts as visible while it overlaps the camera range widened by the buffer on
             // both sides.
-            bool visible = (position - halfWidth <= m_cameraRightPosition + m_visiblityOffset && position + halfWidth >= m_cameraLeftPosition - m_visiblityOffset);
+            bool visible = (position - halfWidth <= m_cameraRightPosition + m_visibilityOffset && position + halfWidth >= m_cameraLeftPosition - m_visibilityOffset);
             // The renderer is touched only when visibility changes.
             if (node.visible != visible)
             {

@@ -43,9 +43,9 @@ public class QualityButton : MonoBehaviour
 
 		if (m_adaptiveMaterials != null)
 		{
-			foreach (AdaptiveMaterial m in m_adaptiveMaterials)
+			foreach (AdaptiveMaterial material in m_adaptiveMaterials)
 			{
-				m.UpdateMaterial();
+				material.UpdateMaterial();
 			}
 		}
 	}
