@@ -242,7 +242,7 @@ public class Bubble : MonoBehaviour
 
             if (chosenCollider != null)
             {
-                // Use maximum amoung us as reduces snapping effect triggered when one of us has no drag
+                // Use maximum among us as reduces snapping effect triggered when one of us has no drag
                 Bubble otherBubble = chosenCollider.GetComponent<Bubble>();
                 if (otherBubble)
                     drag = Mathf.Max(drag, otherBubble.drag);

@@ -147,7 +147,7 @@ public class BubbleSpawner : MonoBehaviour
             m_lastType = type;
             m_typeCount = 1;
         }
-        else if (m_lastType == type)
+        else
         {
             ++m_typeCount;
             // If every entry shares the same type, no replacement is found and the over-limit type

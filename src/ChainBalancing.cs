@@ -36,7 +36,7 @@ public class ChainBalancing : MonoBehaviour
         // 1 = 1 * X
         // 2 = (1 * X) + (2 * X)
         // 3 = (1 * X) + (2 * X) + (3 * X)
-        // ect...
+        // etc.
         //
         // where X is the chain factor
         if (chain == 0)

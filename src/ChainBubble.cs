@@ -174,7 +174,7 @@ public class ChainBubble : MonoBehaviour
             int range = bucket.max - bucket.min;
             // Fill grows in equal steps, e.g. chain 8 in bucket 7-11 fills 2/5.
             if (range > 0)
-                return (float)(chain - bucket.min + 1) / (float)(range + 1);
+                return (float)(chain - bucket.min + 1) / (range + 1);
         }
 
         return 1.0f;

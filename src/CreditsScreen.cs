@@ -64,14 +64,14 @@ public class CreditsScreen : MonoBehaviour
    public delegate void CreditsEndCallback();
 
    // Adds/removes credits end callback.
-   public void AddCreditsEndCallback(CreditsEndCallback foo)
+   public void AddCreditsEndCallback(CreditsEndCallback callback)
    {
-      m_creditsEndCallback += foo;
+      m_creditsEndCallback += callback;
    }
    
-   public void RemoveCreditsEndCallback(CreditsEndCallback foo)
+   public void RemoveCreditsEndCallback(CreditsEndCallback callback)
    {
-      m_creditsEndCallback -= foo;
+      m_creditsEndCallback -= callback;
    }
 
    // Shows credits screen.
@@ -159,7 +159,7 @@ public class CreditsScreen : MonoBehaviour
    private void Update()
    {
       // The end check is skipped during a fade-out so Hide is not called again every frame.
-      if (!m_dragging && !m_fadingOut && !m_dragging)
+      if (!m_dragging && !m_fadingOut)
       {
          // We reached the end of the credits.
          if (Mathf.Abs(m_initialScrollPosition - m_credits.localPosition.y) > m_maxScroll)

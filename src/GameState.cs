@@ -634,28 +634,28 @@ public class GameState : MonoBehaviour
         bool playServicesAvailable = GameManager.playServices.isAuthenticated;
         if (playServicesAvailable)
         {
-            GameSettings g = GameManager.gameSettings;
-            PlayServices p = GameManager.playServices;
+            GameSettings settings = GameManager.gameSettings;
+            PlayServices playServices = GameManager.playServices;
             // store date when frog king status changed
-            if (p.hasUpdatedFrogKing && g.frogKing != p.isFrogKing)
+            if (playServices.hasUpdatedFrogKing && settings.frogKing != playServices.isFrogKing)
             {
-                g.frogKing = p.isFrogKing;
-                g.frogKingDate = DateTime.UtcNow;
+                settings.frogKing = playServices.isFrogKing;
+                settings.frogKingDate = DateTime.UtcNow;
             }
             // enable auto login
-            if (!g.autoLogin)
+            if (!settings.autoLogin)
             {
-                g.autoLogin = true;
+                settings.autoLogin = true;
             }
             // Scores merge by keeping the higher value, so local scores are never lowered by the
             // server.
-            if (p.hiscore > g.hiscore)
+            if (playServices.hiscore > settings.hiscore)
             {
-                g.hiscore = p.hiscore;
+                settings.hiscore = playServices.hiscore;
             }
-            if (p.totalScore > g.totalScore)
+            if (playServices.totalScore > settings.totalScore)
             {
-                g.totalScore = p.totalScore;
+                settings.totalScore = playServices.totalScore;
             }
         }
 
@@ -707,8 +707,8 @@ public class GameState : MonoBehaviour
         ScreenFader screenFader = GetComponent<ScreenFader>();
         if (screenFader)
         {
-            float eternity = 0.0f; // fade to transparent
-            screenFader.FadeIn(m_fadeColor, m_fadeInTime, eternity, OnFadeInComplete);
+            float hold = 0.0f; // fade to transparent
+            screenFader.FadeIn(m_fadeColor, m_fadeInTime, hold, OnFadeInComplete);
         }
     }
 
@@ -731,8 +731,8 @@ public class GameState : MonoBehaviour
         ScreenFader screenFader = GetComponent<ScreenFader>();
         if (screenFader)
         {
-            float eternity = 0.0f; // stay opaque, so we don't see the other scene
-            screenFader.FadeOut(m_fadeColor, m_fadeOutTime, eternity, LoadNextScene);
+            float hold = 0.0f; // stay opaque, so we don't see the other scene
+            screenFader.FadeOut(m_fadeColor, m_fadeOutTime, hold, LoadNextScene);
             m_fadingOut = true;
         }
     }
@@ -846,8 +846,7 @@ public class GameState : MonoBehaviour
         GameManager.scoreManager.SetChain(chain, energyType);
 
         // animate score
-        RectTransform tempMeter = m_thermometer;
-        Vector3 scorePosition = GameHelper.ConvertScreenToWorldPoint(tempMeter.position, Camera.main);
+        Vector3 scorePosition = GameHelper.ConvertScreenToWorldPoint(m_thermometer.position, Camera.main);
         // The fly-to target sits above the thermometer centre for water and below it for other
         // types.
         scorePosition.y += energyType == EnergyType.Water ? m_thermometerTargetOffset : -m_thermometerTargetOffset;

@@ -173,8 +173,8 @@ public class MenuState : MonoBehaviour
   {
     QualityManager qualityManager = FindObjectOfType<QualityManager>();
     game.Debugger.Assert(qualityManager != null);
-    // The saved lighting flag maps to quality 1 when set, 0 otherwise.
-    qualityManager.quality = (game.Quality)(m_savegameManager.gameSettings.lighting ? 1 : 0);
+    // The saved lighting flag maps to High when set, Low otherwise.
+    qualityManager.quality = m_savegameManager.gameSettings.lighting ? game.Quality.High : game.Quality.Low;
   }
 
   private void InitializeLocaManager()

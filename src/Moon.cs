@@ -53,11 +53,8 @@ public class Moon : MonoBehaviour
 
   private void Start()
   {
-    System.DateTime dt = System.DateTime.Now;
-    int year = dt.Year;
-    int month = dt.Month;
-    int day = dt.Day;
-    SetMoonPhase(year, month, day);
+    DateTime now = DateTime.Now;
+    SetMoonPhase(now.Year, now.Month, now.Day);
   }
 
   private void SetMoonPhase(int year, int month, int day)

@@ -19,6 +19,6 @@ public class ParallaxMeta : MonoBehaviour
         get { return m_scrollSpeed; }
         // Values below m_minScrollSpeed are raised to it, so the zero set in Awake yields the
         // minimum.
-        set { m_scrollSpeed = Mathf.Max(value, m_minScrollSpeed, value);  }
+        set { m_scrollSpeed = Mathf.Max(value, m_minScrollSpeed);  }
     }
 }

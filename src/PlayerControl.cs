@@ -42,33 +42,33 @@ public class PlayerControl : MonoBehaviour
     public delegate void ItemPickUpCallback(EnergyType energyType, Vector2 position);
 
     private ActionCallback m_playerDyingCallback;
-    public void AddPlayerDyingCallback(ActionCallback foo)
+    public void AddPlayerDyingCallback(ActionCallback callback)
     {
-        m_playerDyingCallback += foo;
+        m_playerDyingCallback += callback;
     }
-    public void RemovePlayerDyingCallback(ActionCallback foo)
+    public void RemovePlayerDyingCallback(ActionCallback callback)
     {
-        m_playerDyingCallback -= foo;
+        m_playerDyingCallback -= callback;
     }
 
     private ActionCallback m_playerDiedCallback;
-    public void AddPlayerDiedCallback(ActionCallback foo)
+    public void AddPlayerDiedCallback(ActionCallback callback)
     {
-        m_playerDiedCallback += foo;
+        m_playerDiedCallback += callback;
     }
-    public void RemovePlayerDiedCallback(ActionCallback foo)
+    public void RemovePlayerDiedCallback(ActionCallback callback)
     {
-        m_playerDiedCallback -= foo;
+        m_playerDiedCallback -= callback;
     }
 
     private ItemPickUpCallback m_itemPickUpCallback;
-    public void AddItemPickUpCallback(ItemPickUpCallback foo)
+    public void AddItemPickUpCallback(ItemPickUpCallback callback)
     {
-        m_itemPickUpCallback += foo;
+        m_itemPickUpCallback += callback;
     }
-    public void RemoveItemPickUpCallback(ItemPickUpCallback foo)
+    public void RemoveItemPickUpCallback(ItemPickUpCallback callback)
     {
-        m_itemPickUpCallback -= foo;
+        m_itemPickUpCallback -= callback;
     }
     #endregion
     
@@ -137,10 +137,10 @@ public class PlayerControl : MonoBehaviour
 
         PlayerCamera playerCamera = GameManager.playerCamera;
         Vector3 position = playerCamera.position;
-        Vector2 deltaExtends = playerCamera.bounds.size;
+        Vector2 cameraSize = playerCamera.bounds.size;
         // Camera left edge plus a share of its width. A camera at x 0, 16 wide, with ratio 0.25
         // gives -8 + 4 = -4.
-        m_targetPositionX = position.x - (deltaExtends.x * 0.5f) + deltaExtends.x * m_playerBalancing.offsetRatio;
+        m_targetPositionX = position.x - (cameraSize.x * 0.5f) + cameraSize.x * m_playerBalancing.offsetRatio;
 
 		m_state = State.Idle;
         m_causeOfDeath = CauseOfDeath.None;
@@ -205,7 +205,7 @@ public class PlayerControl : MonoBehaviour
             float tapCount = m_playerBalancing.m_upwardsForceTapCount;
             // t uses the taps made before this one. With a tap count of 4, pulses get t = 0, 0.25,
             // 0.5, 0.75, then 1.
-            float t = tapCount <= 0.0f ? 1.0f : Mathf.Clamp((float)m_tapCount, 0.0f, tapCount) / tapCount;
+            float t = tapCount <= 0.0f ? 1.0f : Mathf.Clamp(m_tapCount, 0.0f, tapCount) / tapCount;
             float upwardsForce = Mathf.Lerp(m_playerBalancing.initialUpwardsForce, m_playerBalancing.upwardsForce, t);
 
             m_rigidbody.AddForce(Vector2.up * upwardsForce);

@@ -21,7 +21,7 @@ public class QualityManager : MonoBehaviour
             // With 2 levels, any value above 1 becomes 1. Passing false skips expensive changes
             // such as antialiasing.
             int qualityLevel = Mathf.Clamp((int)value, 0, m_qualityLevelCount - 1);
-			QualitySettings.SetQualityLevel((int)qualityLevel, false);
+			QualitySettings.SetQualityLevel(qualityLevel, false);
 		}
 	}
 

@@ -33,7 +33,7 @@ namespace game
 		{
 			Reset();
 
-			PopuplateHintList();
+			PopulateHintList();
 		}
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace game
 			// between calls; e.g. after 15 calls the ids 0..14 are reloaded in random order.
 			if (hintIds.Count == 0)
 			{
-				PopuplateHintList();
+				PopulateHintList();
 				hintIds.Shuffle();
 			}
 
@@ -73,12 +73,12 @@ namespace game
 			frogKingDate = new DateTime();
 		}
 
-		void PopuplateHintList()
+		void PopulateHintList()
 		{
 			hintIds.Clear();
 
 			// Hint ids run from 0 to lastHint inclusive, giving 15 hints.
-			int lastHint = 14;
+			int lastHint = (int)TextId.Hint15;
 
 			for (int i = 0; i <= lastHint; ++i)
 			{
