@@ -1,4 +1,4 @@
-// Issue 5: help, intro, take-off, flight on energy, and every way to die.
+// Help, intro, take-off, flight on energy, and every way to die.
 using System.Linq;
 using game;
 using UnityEngine;

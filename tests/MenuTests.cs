@@ -1,4 +1,4 @@
-// Issue 4: the menu's jobs and the localisation rules they rest on.
+// The menu's jobs and the localisation rules they rest on.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 6: bubbles, chains and score, game over, pause, retry and back to the menu.
+// Bubbles, chains and score, game over, pause, retry and back to the menu.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

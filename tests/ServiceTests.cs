@@ -1,4 +1,4 @@
-// Issue 7: play services, achievements, ads and analytics.
+// Play services, achievements, ads and analytics.
 using System.IO;
 using System.Linq;
 using game;

@@ -1,4 +1,4 @@
-// Issue 2's savegame job and issue 3's start jobs.
+// The savegame and the start.
 using System.IO;
 using game;
 using UnityEngine;
